@@ -27,9 +27,9 @@ namespace BigPrint
         {
             // Licence holders get the product page, and everyone else gets the purchase page.
             if (Verify.Licensee.IsFullVersion) {
-                Process.Start("http://shopsite.example/bigprint");
+                System.Diagnostics.Process.Start("http://shopsite.example/bigprint");
             } else {
-                Process.Start("http://shopsite.example/bigprint/buy.html");
+                System.Diagnostics.Process.Start("http://shopsite.example/bigprint/buy.html");
             }
         }
     }

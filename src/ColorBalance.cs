@@ -346,7 +346,16 @@ namespace BigPrint
 
         private void Sel2Neutral_Click(object sender, EventArgs e)
         {
-            Color color = MainForm.MainFormS.getAverageColor();
+            SetNeutral(MainForm.MainFormS.getAverageColor());
+            UpdateSliders();
+            MainForm.ReprocessBitmap();
+        }
+
+        /// <summary>
+        /// Sets the multipliers that turn the given average colour grey.
+        /// </summary>
+        public static void SetNeutral(Color color)
+        {
             float target;
             Debug.Print("rgb: {0} {1} {2}", color.R, color.G, color.B);
             // Green counts twice in the grey target. For R=100, G=120, B=80 the target is 105 and
@@ -355,8 +364,6 @@ namespace BigPrint
             AdjustCurrent.RedMult = target / color.R;
             AdjustCurrent.GreenMult = target / color.G;
             AdjustCurrent.BlueMult = target / color.B;
-            UpdateSliders();
-            MainForm.ReprocessBitmap();
         }
     }
 }

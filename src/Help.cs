@@ -16,9 +16,9 @@ public class Help
     try
       {
       if (Verify.Licensee.IsFullVersion && File.Exists(HelpFile))
-        Process.Start(HelpFile);   //full version with help
+        System.Diagnostics.Process.Start(HelpFile);   //full version with help
       else
-        Process.Start("http://bigprint-home.example/bigprint/help-" + Program.MajorVersion + "/" + FileName);  //shareware or full without help
+        System.Diagnostics.Process.Start("http://bigprint-home.example/bigprint/help-" + Program.MajorVersion + "/" + FileName);  //shareware or full without help
       }
     catch 
       {
@@ -30,12 +30,12 @@ public static void CheckUpdates()
   {
   // The licence transaction parameter and full version are passed so the update page can respond
   // to them.
-  Process.Start("http://bigprint-home.example/bigprint/update.html?" + Verify.Licensee.TxnParm + ",v=" + Program.FullVersion);
+  System.Diagnostics.Process.Start("http://bigprint-home.example/bigprint/update.html?" + Verify.Licensee.TxnParm + ",v=" + Program.FullVersion);
   }
 
   public static void Buy()
   {
-  Process.Start("http://bigprint-home.example/bigprint");
+  System.Diagnostics.Process.Start("http://bigprint-home.example/bigprint");
   }
   }
 }

@@ -1617,8 +1617,9 @@ namespace BigPrint
 				return -1;
 			}
 			Console.Write("Loading {0}", Args[1]);
-			Loaded.LoadImageDo(Args[1], null);
+			// The settings put in the defaults (gamma, colour multipliers) that processing needs.
 			settings.LoadSettings();
+			Loaded.LoadImageDo(Args[1], null);
 			// The calibration points are reset to unset, because the display code treats -10000 as
 			// unset.
 			Loaded.CalPoint = new PointF[2];
@@ -1635,10 +1636,14 @@ namespace BigPrint
 						Rectangle WholeImage = new Rectangle(new Point(0, 0), Loaded.Bitmap.Size);
 						Rectangle CropRect = Process.AutoCrop(Loaded.Bitmap, WholeImage);
 						Console.WriteLine("Auto-crop {0}", CropRect);
+						Loaded.CurrentCropping = CropRect;
 						Process.ProcessBitmap(out Loaded.Processed, Loaded.Bitmap, CropRect);
 						break;
 					case "colors":
+						// With no selection, the neutral balance is taken over the current crop.
 						Console.WriteLine("color adjust");
+						ColorBalance.SetNeutral(Process.AverageValues(Loaded.Bitmap, Loaded.CurrentCropping));
+						Process.ProcessBitmap(out Loaded.Processed, Loaded.Bitmap, Loaded.CurrentCropping);
 						break;
 				}
 			}
@@ -2189,7 +2194,7 @@ namespace BigPrint
 
 			SetPitch = (sender == pixelPitchToolStripMenuItem);
 
-			EnterNumber dialog = new EnterNumber(SetPitch ? NumEnter.pitch : NumEnter.cpi);
+			EnterNumber dialog = new EnterNumber(SetPitch ? NumEnter.PixelPitch : NumEnter.DPI);
 
 			if (dialog.ShowDialog() == DialogResult.OK)
 			{

@@ -229,16 +229,11 @@ namespace BigPrint
 			// printable area are read again, and the calibration is looked up for this printer and
 			// paper pair.
 			if (myPageSettings.Paper.Width == 0) {
-				Graphics g;
-
 				myPageSettings.Paper.Width = CurrentPrintSettings.DefaultPageSettings.PaperSize.Width;
 				myPageSettings.Paper.Height = CurrentPrintSettings.DefaultPageSettings.PaperSize.Height;
 				myPageSettings.PrinterName = CurrentPrintSettings.PrinterName;
 
-				g = CurrentPrintSettings.CreateMeasurementGraphics();
-				// VisibleClipBounds of the measurement graphics is the printable area in
-				// hundredths of an inch.
-				myPageSize = g.VisibleClipBounds.Size;
+				myPageSize = PrintableSize (CurrentPrintSettings);
 				CheckScalescal();
 			}
 
@@ -321,6 +316,23 @@ namespace BigPrint
 			MainForm.NewPageBoundaries_interface (PixEdges);
 
 			UpdatePageCount();
+		}
+
+		/// <summary>
+		/// VisibleClipBounds of the measurement graphics is the printable area in hundredths of an
+		/// inch. Mono has no measurement graphics and an empty PrintableArea: there the whole
+		/// paper is taken, turned for landscape.
+		/// </summary>
+		static SizeF PrintableSize (PrinterSettings settings)
+		{
+			try {
+				return settings.CreateMeasurementGraphics().VisibleClipBounds.Size;
+			} catch (NotImplementedException) {
+				PaperSize paper = settings.DefaultPageSettings.PaperSize;
+				if (settings.DefaultPageSettings.Landscape)
+					return new SizeF (paper.Height, paper.Width);
+				return new SizeF (paper.Width, paper.Height);
+			}
 		}
 
 		/// <summary>
@@ -499,6 +511,16 @@ namespace BigPrint
 		private static void MyPrintPage (object sender, PrintPageEventArgs pe)
 		{
 			Graphics g = pe.Graphics; // (Subject to clipping)
+			// Mono hands the same Graphics to every page: its state is put back when the page ends.
+			GraphicsState pageState = g.Save ();
+			// Mono's page Graphics report an empty visible area; the sheet is then PageBounds,
+			// which Mono does not turn for landscape.
+			RectangleF sheet = g.VisibleClipBounds;
+			if (sheet.IsEmpty) {
+				sheet = pe.PageBounds;
+				if (printsettings.IsLandscape && sheet.Width < sheet.Height)
+					sheet = new RectangleF (sheet.Y, sheet.X, sheet.Height, sheet.Width);
+			}
 
 			float clipX0, clipY0;
 
@@ -509,8 +531,8 @@ namespace BigPrint
 			// If they want the overlap printed...
 			if (printsettings.PrintOnOverlap) {
 				// Clip to the whole printable area of the sheet
-				g.Clip = new Region (new RectangleF (g.VisibleClipBounds.Left, g.VisibleClipBounds.Top,
-					g.VisibleClipBounds.Width, g.VisibleClipBounds.Height));
+				g.Clip = new Region (new RectangleF (sheet.Left, sheet.Top,
+					sheet.Width, sheet.Height));
 			} else {
 				// User wants page overlap bands removed from printout
 				// 
@@ -526,8 +548,8 @@ namespace BigPrint
 					cmH = (float)(HorizCmPerPage * 100.0 / 2.54 * myPageSettings.CalWide);
 					cmV = (float)(VertCmPerPage * 100.0 / 2.54 * myPageSettings.CalNarrow);
 				}
-				hclipAvail = g.VisibleClipBounds.Width;
-				vclipAvail = g.VisibleClipBounds.Height;
+				hclipAvail = sheet.Width;
+				vclipAvail = sheet.Height;
 				// In landscape the visible bounds can still be reported in portrait shape.
 				// Swapping makes the horizontal extent the longer one, to match cmH.
 				if (printsettings.IsLandscape &&  hclipAvail < vclipAvail){
@@ -537,8 +559,8 @@ namespace BigPrint
 				}
 
 				// Compute location of printable rectangle to get placed equally distant top, left, right and bottom
-				clipX0 = g.VisibleClipBounds.Left + (hclipAvail - cmH) / 2.0F;
-				clipY0 = g.VisibleClipBounds.Top + (vclipAvail - cmV) / 2.0F;
+				clipX0 = sheet.Left + (hclipAvail - cmH) / 2.0F;
+				clipY0 = sheet.Top + (vclipAvail - cmV) / 2.0F;
 
 				// Stretch it to match the horizontal/vert necessary amounts
 				float clipX1, clipY1;
@@ -618,7 +640,9 @@ namespace BigPrint
 					// The stamp box is 70% of the sheet diagonal long and half as tall. The font
 					// is 30% of the box height. Example: a 800 x 1050 sheet has a diagonal of
 					// about 1320, giving a box of 924 x 462 and a font of about 139.
-					float buffsize = (float)Math.Sqrt (Math.Pow (g.VisibleClipBounds.Width, 2) + Math.Pow (g.VisibleClipBounds.Height, 2)) * 0.7f;
+					// The size is that of the visible clip; Mono reports none, and its clip bounds stand in.
+					SizeF clip = g.VisibleClipBounds.IsEmpty ? g.ClipBounds.Size : g.VisibleClipBounds.Size;
+					float buffsize = (float)Math.Sqrt (Math.Pow (clip.Width, 2) + Math.Pow (clip.Height, 2)) * 0.7f;
 					Rectangle stamperize = new Rectangle (0, 0, (int)(buffsize), (int)(buffsize) / 2);
 					Font StampFont = new Font ("Microsoft Sans Serif", (float)(stamperize.Height) * .3f,FontStyle.Bold);
 
@@ -626,10 +650,10 @@ namespace BigPrint
 					// centre, not on the shifted image origin.
 					g.Transform = matrix;
 					// Make the center of the page zero for rotation.  
-					g.TranslateTransform (g.VisibleClipBounds.Width * 0.5f, g.VisibleClipBounds.Height * 0.5f);
+					g.TranslateTransform (clip.Width * 0.5f, clip.Height * 0.5f);
 
 					// Rotate along the page diagonal so the stamp runs from corner to corner-ish.
-					g.RotateTransform ((float)(180.0 / Math.PI * Math.Atan2 (g.VisibleClipBounds.Height, g.VisibleClipBounds.Width)));
+					g.RotateTransform ((float)(180.0 / Math.PI * Math.Atan2 (clip.Height, clip.Width)));
 
 					// Center the stamp at this point and draw it
 					g.TranslateTransform (-0.5f * stamperize.Width, -0.5f * stamperize.Height);
@@ -651,6 +675,7 @@ namespace BigPrint
 					}
 				}
 			}
+			g.Restore (pageState);
 		}
 
 		/// <summary>
@@ -676,9 +701,7 @@ namespace BigPrint
 			dlg.PrinterSettings.ToPage = 1;
 			dlg.UseEXDialog = true;
 			dlg.PrinterSettings = CurrentPrintSettings;
-			Graphics g;
-			g = dlg.PrinterSettings.CreateMeasurementGraphics();
-			Debug.Print ("margins: {0}", g.VisibleClipBounds.Size);
+			Debug.Print ("margins: {0}", PrintableSize (dlg.PrinterSettings));
 
 			Debug.Print ("default margins: left {0} right {1} top {2} bottom {3}", dlg.PrinterSettings.DefaultPageSettings.Margins.Left,
 				dlg.PrinterSettings.DefaultPageSettings.Margins.Right,
@@ -720,11 +743,7 @@ namespace BigPrint
 		/// </summary>
 		static public void PrintPreview () {
 			PrintPreviewDialog ppd = new PrintPreviewDialog ();
-			PrintDocument pd = new PrintDocument ();
-			pd.PrinterSettings = CurrentPrintSettings;
-			pd.PrintPage += new PrintPageEventHandler (MyPrintPage);
-			pd.BeginPrint += new PrintEventHandler (MyBeginPrint);
-			ppd.Document = pd;
+			ppd.Document = NewDocument ();
 			ppd.Width = 640;
 			ppd.Height = 500;
 			ppd.ShowDialog ();
@@ -735,13 +754,26 @@ namespace BigPrint
 		}
 
 		/// <summary>
-		/// No BeginPrint handler is attached here, so the cursor is reset directly before printing.
+		/// The document that Print preview and Print share: the current printer, the orientation and
+		/// the page handlers. Mono keeps a document's page settings apart from its printer's, so the
+		/// orientation is set on the document too.
+		/// </summary>
+		internal static PrintDocument NewDocument ()
+		{
+			PrintDocument pd = new PrintDocument ();
+			pd.PrinterSettings = CurrentPrintSettings;
+			pd.DefaultPageSettings.Landscape = printsettings.IsLandscape;
+			pd.PrintPage += new PrintPageEventHandler (MyPrintPage);
+			pd.BeginPrint += new PrintEventHandler (MyBeginPrint);
+			return pd;
+		}
+
+		/// <summary>
+		/// The cursor is reset directly before printing, as well as by BeginPrint.
 		/// </summary>
 		public static void PrintNow ()
 		{
-			PrintDocument pdoc = new PrintDocument ();
-			pdoc.PrinterSettings = CurrentPrintSettings;
-			pdoc.PrintPage += new PrintPageEventHandler (MyPrintPage);
+			PrintDocument pdoc = NewDocument ();
 			MyBeginPrint (null, null);
 			pdoc.Print ();
 		}
@@ -1264,6 +1296,7 @@ namespace BigPrint
 			this.ShowCalDist.TabIndex = 32;
 			this.ShowCalDist.Text = "Show calibration distance on printout";
 			this.ShowCalDist.UseVisualStyleBackColor = true;
+			this.ShowCalDist.CheckedChanged += new System.EventHandler(this.Checks_Changed);
 			// 
 			// PrintSelectedOnly
 			// 

@@ -286,12 +286,12 @@ namespace BigPrint
 
         // Add brightness
         Intensity = IntensityOriginal + inksaver.InkSaverCurrent.BrightOffset / 100.0;
-        // The floor keeps Math.Log away from zero or negative input after a negative brightness
+        // The floor keeps the power away from zero or negative input after a negative brightness
         // offset.
         if (Intensity < 0.00001) Intensity = 0.00001;
 
         // Raise to gamma
-        Intensity = Math.Exp(Math.Log(Intensity) / inksaver.InkSaverCurrent.Gamma);
+        Intensity = Math.Pow(Intensity, 1.0 / inksaver.InkSaverCurrent.Gamma);
 
         // Multiply by RGB and convert to byte
         ByteConvR[i] = v_to_byte(Intensity * ColorBalance.AdjustCurrent.RedMult);
