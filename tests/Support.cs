@@ -23,6 +23,18 @@ namespace BigPrint.Tests
 
     public Window(string file = null)
     {
+      Reset();
+      Verify.CheckSignature();
+      // No window manager activates the window under Xvfb; the message is off for sure.
+      Verify.Licensee.ShowMessage = false;
+      Form = new MainForm(file);
+      Form.Show();
+      Application.DoEvents();
+    }
+
+    /// <summary>No saved settings, and the shared state as a new process has it.</summary>
+    public static void Reset()
+    {
       File.Delete(Path.Combine(Application.UserAppDataPath, "config.xml"));
       MainForm.GridSize = default(GridSize_t);
       MainForm.MonitorSize = default(MonitorSize_t);
@@ -35,12 +47,6 @@ namespace BigPrint.Tests
       Loaded.StateToRestore = default(Loaded.ImageSaveState_t);
       Loaded.CalDistCm = Loaded.CalDistPx = 0;
       Loaded.SelectPoints = default(Loaded.SelPoints_t);
-      Verify.CheckSignature();
-      // No window manager activates the window under Xvfb; the message is off for sure.
-      Verify.Licensee.ShowMessage = false;
-      Form = new MainForm(file);
-      Form.Show();
-      Application.DoEvents();
     }
 
     public void Click(params string[] menuPath)
