@@ -76,7 +76,8 @@ namespace BigPrint.Tests
     {
       foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != Form).ToArray())
         f.Close();
-      Form.Close();
+      if (!Form.IsDisposed)
+        Form.Close();
       Form.Dispose();
       Application.DoEvents();
     }
