@@ -42,6 +42,7 @@ namespace BigPrint.Tests
       PrintSetup.printsettings = default(PrintSetup.PrintSettings);
       PrintSetup.CurrentPrintSettings = null;
       PrintSetup.prevPageSettings = null;
+      typeof(PrintSetup).GetField("myPageSettings", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, default(PrintSetup.myPageSettings_t));
       ColorBalance.AdjustCurrent = default(ColorAdjustParameters_t);
       inksaver.InkSaverCurrent = inksaver.InkSaverCustom = default(InkSaverParameters_t);
       Loaded.StateToRestore = default(Loaded.ImageSaveState_t);
