@@ -35,7 +35,9 @@ namespace BigPrint.Tests
       serve.Start();
       try
       {
-        using (var w = new Window(url))
+        Window w = null;
+        Assert.Empty(Dialogs.Answer(() => w = new Window(url)));
+        using (w)
         {
           Assert.True(serve.Join(10000));
           Assert.False(Loaded.NoImageLoaded);

@@ -106,7 +106,8 @@ namespace BigPrint.Tests
     [Fact]
     public void CalibrationByDistanceAndItsRefusals()
     {
-      using (var w = new Window(Images.Png(400, 300, 100)))
+      // Long and thin: 180 cm over 300 pixels makes it 1200 cm long but only 14400 cm² in area.
+      using (var w = new Window(Images.Png(2000, 20, 100)))
       {
         w.Click("Image", "Calibrate scale by distance");
         PlacePoints(w, new PointF(10, 10), new PointF(310, 10));
@@ -115,8 +116,8 @@ namespace BigPrint.Tests
         Assert.Equal(Loaded.CalState.Calibrated_dist, Loaded.Calstate);
 
         w.Click("Image", "Calibrate scale by distance");
-        PlacePoints(w, new PointF(20, 20), new PointF(320, 20));
-        var said = Dialogs.Answer(() => Window.Call(w.Form, "myDisplay_MouseUp", null, null), Dialogs.Number("5000", "cm"));
+        PlacePoints(w, new PointF(20, 15), new PointF(320, 15));
+        var said = Dialogs.Answer(() => Window.Call(w.Form, "myDisplay_MouseUp", null, null), Dialogs.Number("180", "cm"));
         Assert.Contains(said, m => m.Contains("too many pages"));
         Assert.Equal(10.0 / 300, Loaded.CalCmPerPix, 9);
         Assert.Equal(new PointF(10, 10), Loaded.CalPoint[0]);
