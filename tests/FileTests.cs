@@ -111,7 +111,6 @@ namespace BigPrint.Tests
         Assert.Equal(Loaded.CalState.Calibrated_dpi, Loaded.Calstate);
         Assert.False(PrintSetup.EvalStamping);
       }
-      Loaded.Calstate = Loaded.CalState.Uncald;
       said = Dialogs.Answer(() => w = new Window(Tagged(300, 1)));
       using (w)
       {

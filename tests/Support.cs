@@ -38,6 +38,8 @@ namespace BigPrint.Tests
       File.Delete(Path.Combine(Application.UserAppDataPath, "config.xml"));
       MainForm.GridSize = default(GridSize_t);
       MainForm.MonitorSize = default(MonitorSize_t);
+      MainForm.MonitorCmPerPix = 0;
+      Loaded.Calstate = Loaded.CalState.Uncald;
       Program.UserUnitsCurrent = UnitType.Cm;
       PrintSetup.printsettings = default(PrintSetup.PrintSettings);
       PrintSetup.CurrentPrintSettings = null;
