@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace BigPrint.Tests
@@ -35,37 +36,34 @@ namespace BigPrint.Tests
         g.FillRectangle(b, r.X, r.Y + r.Height / 2, r.Width, r.Height - r.Height / 2);
     }
 
-    static void SamePixels(Bitmap want, Point at, Bitmap got)
+    /// <summary>Runs the steps on the input; the output must be the part of it, pixel for pixel.</summary>
+    static string WritesPart(string input, Rectangle part, params string[] steps)
     {
-      for (int y = 0; y < got.Height; y++)
-        for (int x = 0; x < got.Width; x++)
-          Assert.Equal(want.GetPixel(x + at.X, y + at.Y).ToArgb(), got.GetPixel(x, y).ToArgb());
+      string output = Out();
+      string said = Run(new[] { "-cl", input }.Concat(steps).Concat(new[] { output }).ToArray());
+      using (Bitmap want = Images.Read(input), got = Images.Read(output))
+      {
+        Assert.Equal(part.Size, got.Size);
+        for (int y = 0; y < got.Height; y++)
+          for (int x = 0; x < got.Width; x++)
+            Assert.Equal(want.GetPixel(x + part.X, y + part.Y).ToArgb(), got.GetPixel(x, y).ToArgb());
+      }
+      return said;
     }
 
     [Fact]
     public void WritesTheImageUnchanged()
     {
-      string input = Images.Png(300, 256, 100, g => Ramps(g, new Rectangle(0, 0, 300, 256))), output = Out();
-      Run("-cl", input, output);
-      using (Bitmap want = Images.Read(input), got = Images.Read(output))
-      {
-        Assert.Equal(want.Size, got.Size);
-        SamePixels(want, Point.Empty, got);
-      }
+      var whole = new Rectangle(0, 0, 300, 256);
+      WritesPart(Images.Png(300, 256, 100, g => Ramps(g, whole)), whole);
     }
 
     [Fact]
     public void AutoCropKeepsTheContentBox()
     {
       var box = new Rectangle(50, 40, 300, 220);
-      string input = Images.Png(400, 300, 100, g => Ramps(g, box)), output = Out();
-      Assert.Contains("Auto-crop", Run("-cl", input, "acrop", output));
+      Assert.Contains("Auto-crop", WritesPart(Images.Png(400, 300, 100, g => Ramps(g, box)), box, "acrop"));
       Assert.Equal(box, Loaded.CurrentCropping);
-      using (Bitmap want = Images.Read(input), got = Images.Read(output))
-      {
-        Assert.Equal(box.Size, got.Size);
-        SamePixels(want, box.Location, got);
-      }
     }
 
     [Fact]
