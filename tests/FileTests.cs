@@ -163,7 +163,7 @@ namespace BigPrint.Tests
         Assert.Equal(2.25, PrintSetup.printsettings.VertOverlap);
         Assert.Equal(1.5f, ColorBalance.AdjustCurrent.RedMult);
         Assert.Equal(12, inksaver.InkSaverCustom.BrightOffset);
-        Assert.StartsWith("Enter monitor size (current 24", w.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "View").DropDownItems[5].Text);
+        Assert.StartsWith("Enter monitor size (current 24", w.Item("View", "Enter monitor size").Text);
       }
     }
   }

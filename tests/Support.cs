@@ -52,7 +52,8 @@ namespace BigPrint.Tests
       Loaded.SelectPoints = default(Loaded.SelPoints_t);
     }
 
-    public void Click(params string[] menuPath)
+    /// <summary>The menu item down the path, each step matched by the start of its text.</summary>
+    public ToolStripMenuItem Item(params string[] menuPath)
     {
       ToolStripItemCollection items = Form.MainMenuStrip.Items;
       ToolStripMenuItem item = null;
@@ -61,7 +62,12 @@ namespace BigPrint.Tests
         item = items.OfType<ToolStripMenuItem>().First(i => i.Text.Replace("&", "").StartsWith(text, StringComparison.Ordinal));
         items = item.DropDownItems;
       }
-      item.PerformClick();
+      return item;
+    }
+
+    public void Click(params string[] menuPath)
+    {
+      Item(menuPath).PerformClick();
       Application.DoEvents();
     }
 

@@ -13,18 +13,12 @@ namespace BigPrint.Tests
       return Window.Get<float>(w.Form, "DisplayScale");
     }
 
-    static ToolStripMenuItem Item(Window w, string menu, string text)
-    {
-      return w.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == menu)
-        .DropDownItems.OfType<ToolStripMenuItem>().First(i => i.Text.StartsWith(text, StringComparison.Ordinal));
-    }
-
     [Fact]
     public void ZoomStaysBetweenItsLimits()
     {
       using (var w = new Window(Images.Png(400, 300, 100)))
       {
-        Assert.True(Item(w, "View", "Fit to screen").Checked);
+        Assert.True(w.Item("View", "Fit to screen").Checked);
         var fit = Window.Pages;
         var area = w.Form.Controls.Find("myDispArea", true)[0];
         Assert.Equal(Math.Min((area.Width - 2) / fit.PixTotPagesWidth, (area.Height - 2) / fit.PixTotPagesHeight), Scale(w), 4);
@@ -56,7 +50,7 @@ namespace BigPrint.Tests
         Dialogs.Answer(() => w.Click("View", "Enter monitor size"), Dialogs.Number("24", "Inch"));
         Rectangle screen = Screen.PrimaryScreen.Bounds;
         Assert.Equal(24 * 2.54 / Math.Sqrt(screen.Width * screen.Width + screen.Height * screen.Height), MainForm.MonitorCmPerPix, 9);
-        Assert.Equal("Enter monitor size (current 24\")", Item(w, "View", "Enter monitor size").Text);
+        Assert.Equal("Enter monitor size (current 24\")", w.Item("View", "Enter monitor size").Text);
         Assert.Equal(UnitType.Cm, Program.UserUnitsCurrent);
 
         Assert.Empty(Dialogs.Answer(() => w.Click("View", "Actual size")));
@@ -175,7 +169,7 @@ namespace BigPrint.Tests
         w.Click("Image", "Undo crop");
         Assert.Equal(new Rectangle(0, 0, 400, 300), Loaded.CurrentCropping);
         Assert.Equal(new PointF(300, 200), Loaded.CalPoint[1]);
-        Assert.False(Item(w, "Image", "Undo crop").Enabled);
+        Assert.False(w.Item("Image", "Undo crop").Enabled);
 
         Loaded.SelectPoints = new Loaded.SelPoints_t { x1 = 10, y1 = 10, x2 = 110, y2 = 60, Active = true };
         w.Key((char)27);
