@@ -190,6 +190,8 @@ namespace BigPrint
                     try
                     {
                         Bitmap = new Bitmap(imgMemStream);
+                        // Mono takes any data here; its first read of the image is what throws.
+                        CalCmPerPix = 2.54 / FileDpi(Bitmap, imgMemStream);
                     }
                     catch
                     {
@@ -197,7 +199,6 @@ namespace BigPrint
                         return (LoadImageDo(null, null));
                     }
 
-                    CalCmPerPix = 2.54 / Bitmap.HorizontalResolution;
                     byte[] tmpbuf = new byte[8];
                     imgMemStream.Seek(-8, SeekOrigin.End);
                     imgMemStream.Read(tmpbuf, 0, 8);
@@ -289,18 +290,30 @@ namespace BigPrint
                     RestoreImageState(StateToRestore);
                     PrintSetup.SetLandscape(PrintSetup.printsettings.IsLandscape);
                     SelectPoints = StateToRestore.SelectPoints;
+                    // The project's ink saver mode is applied as LoadSettings applies the saved one.
+                    inksaver.NewInkSaveMode(inksaver.InkSaverCurrent.Mode);
                 }
                 Process.ProcessBitmap(out Processed, Bitmap, CurrentCropping);
                 PrintSetup.CalcPagesAcross();
                 return (true);
             }
             Bitmap = new Bitmap(1, 1);
+            Processed = new Bitmap(1, 1);
             Process.PrepareDistMap(Bitmap);
             CurrentCropping = new Rectangle(0, 0, 1, 1);
             CurrentCropping = new Rectangle(new Point(0, 0), Bitmap.Size);
             NoImageLoaded = true;
             MeasureMode = false;
             return (false);
+        }
+
+        // Mono's libgdiplus reads 0 dpi from every BMP; GDI+ gives the file's, else the screen's 96.
+        private static float FileDpi(Bitmap image, MemoryStream file)
+        {
+            float dpi = image.HorizontalResolution;
+            if (dpi == 0 && image.RawFormat.Equals(ImageFormat.Bmp) && file.Length > 42)
+                dpi = BitConverter.ToInt32(file.GetBuffer(), 38) * 0.0254f;
+            return (dpi > 0 ? dpi : 96);
         }
 
         private static bool SaveAsBigPrintFormat(String OutName)

@@ -1678,6 +1678,7 @@ namespace BigPrint
 			if (Loaded.LoadImageDo(FileName, clipboard))
 			{
 				Text = FileName + " - BigPrint - " + Verify.Licensee.Name;
+				UpdateCalDistPx();
 				UpdateCalStatusText();
 				HaveAnImage = true;
 				measureToolStripMenuItem.Checked = Loaded.MeasureMode;
@@ -1703,7 +1704,8 @@ namespace BigPrint
 
 			IDataObject data = Clipboard.GetDataObject();
 
-			if (data.GetDataPresent(DataFormats.Bitmap))
+			// Mono gives null for an empty clipboard.
+			if (data != null && data.GetDataPresent(DataFormats.Bitmap))
 			{
 				LoadImage("<clipboard>", data);
 				return;
@@ -1979,10 +1981,16 @@ namespace BigPrint
 
 			if (Calibrate.ShowDialog() == DialogResult.OK)
 			{
-				Loaded.CalDistCm = Calibrate.CalDistEntered;
 				// CalDistPx must already hold the pixel distance between the points; a zero would
-				// give an infinite scale, which NewCalCmPerPix then rejects as too large.
-				NewCalCmPerPix(Loaded.CalDistCm / Loaded.CalDistPx);
+				// give an infinite scale, which NewCalCmPerPix then rejects as too large. A refused
+				// distance is not kept, and the rolled-back points give CalDistPx again, so the
+				// texts go on telling the scale in force.
+				if (NewCalCmPerPix(Calibrate.CalDistEntered / Loaded.CalDistPx))
+				{
+					Loaded.CalDistCm = Calibrate.CalDistEntered;
+					Loaded.Calstate = Loaded.CalState.Calibrated_dist;
+				}
+				UpdateCalDistPx();
 				UpdateCalStatusText();
 				PrintSetup.CalcPagesAcross();
 				UpdateSelectionStatusBar();
@@ -2078,13 +2086,11 @@ namespace BigPrint
 								StatusBar_Cal.Text = "";
 								return;
 							}
-							else
-							{
-								Loaded.Calstate = Loaded.CalState.Calibrated_dist;
-							}
-
 						}
-						NewCalCmPerPix(Loaded.CalDistCm / Loaded.CalDistPx);
+						else
+						{
+							NewCalCmPerPix(Loaded.CalDistCm / Loaded.CalDistPx);
+						}
 						UpdateCalStatusText();
 						PrintSetup.CalcPagesAcross();
 						UpdateSelectionStatusBar();
@@ -2894,6 +2900,7 @@ namespace BigPrint
 						// it.
 						Loaded.SelectPoints = default(Loaded.SelPoints_t);
 						UpdateSelectionRectagleShown();
+						UpdateSelectionStatusBar();
 					}
 
 					break;

@@ -640,17 +640,17 @@ namespace BigPrint
 					// The stamp box is 70% of the sheet diagonal long and half as tall. The font
 					// is 30% of the box height. Example: a 800 x 1050 sheet has a diagonal of
 					// about 1320, giving a box of 924 x 462 and a font of about 139.
-					// The size is that of the visible clip; Mono reports none, and its clip bounds stand in.
-					SizeF clip = g.VisibleClipBounds.IsEmpty ? g.ClipBounds.Size : g.VisibleClipBounds.Size;
+					// The saved transform is restored first, so the clip is found where it lies on
+					// the sheet and the rotation pivots on its centre, not on the shifted image origin.
+					g.Transform = matrix;
+					// The box is that of the visible clip; Mono reports none, and its clip bounds stand in.
+					RectangleF clip = g.VisibleClipBounds.IsEmpty ? g.ClipBounds : g.VisibleClipBounds;
 					float buffsize = (float)Math.Sqrt (Math.Pow (clip.Width, 2) + Math.Pow (clip.Height, 2)) * 0.7f;
 					Rectangle stamperize = new Rectangle (0, 0, (int)(buffsize), (int)(buffsize) / 2);
 					Font StampFont = new Font ("Microsoft Sans Serif", (float)(stamperize.Height) * .3f,FontStyle.Bold);
 
-					// The saved transform is restored first so the rotation pivots on the sheet
-					// centre, not on the shifted image origin.
-					g.Transform = matrix;
-					// Make the center of the page zero for rotation.  
-					g.TranslateTransform (clip.Width * 0.5f, clip.Height * 0.5f);
+					// Make the center of the printed area zero for rotation.
+					g.TranslateTransform (clip.X + clip.Width * 0.5f, clip.Y + clip.Height * 0.5f);
 
 					// Rotate along the page diagonal so the stamp runs from corner to corner-ish.
 					g.RotateTransform ((float)(180.0 / Math.PI * Math.Atan2 (clip.Height, clip.Width)));
@@ -756,13 +756,20 @@ namespace BigPrint
 		/// <summary>
 		/// The document that Print preview and Print share: the current printer, the orientation and
 		/// the page handlers. Mono keeps a document's page settings apart from its printer's, so the
-		/// orientation is set on the document too.
+		/// orientation is set on the document too. Mono (no PrintableArea) keeps preview pages and
+		/// PageBounds portrait-shaped for landscape, and CUPS turns its landscape sheets after the
+		/// first: there the paper itself is turned instead.
 		/// </summary>
 		internal static PrintDocument NewDocument ()
 		{
 			PrintDocument pd = new PrintDocument ();
 			pd.PrinterSettings = CurrentPrintSettings;
 			pd.DefaultPageSettings.Landscape = printsettings.IsLandscape;
+			PageSettings page = pd.DefaultPageSettings;
+			if (page.Landscape && page.PrintableArea.IsEmpty) {
+				page.PaperSize = new PaperSize (page.PaperSize.PaperName, page.PaperSize.Height, page.PaperSize.Width);
+				page.Landscape = false;
+			}
 			pd.PrintPage += new PrintPageEventHandler (MyPrintPage);
 			pd.BeginPrint += new PrintEventHandler (MyBeginPrint);
 			return pd;

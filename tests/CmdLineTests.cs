@@ -14,6 +14,7 @@ namespace BigPrint.Tests
       Window.Reset();
       Verify.CheckSignature();
       MainForm.MainFormS = null;
+      Loaded.Processed = null;
       TextWriter console = Console.Out;
       var said = new StringWriter();
       Console.SetOut(said);
@@ -91,6 +92,16 @@ namespace BigPrint.Tests
         Assert.InRange(Math.Abs(gr - b) / n, 0, 2);
         Assert.InRange(Math.Abs(r - b) / n, 0, 2);
       }
+    }
+
+    [Fact]
+    public void FileThatIsNoImageGivesTheMessageAndAnEmptyPicture()
+    {
+      string input = Path.Combine(Path.GetTempPath(), "bigprint-text.png"), output = Out();
+      File.WriteAllText(input, "not an image");
+      Assert.Contains(Dialogs.Answer(() => Run("-cl", input, output)), m => m.Contains("File does not cointain a bitmap image"));
+      using (Bitmap got = Images.Read(output))
+        Assert.Equal(new Size(1, 1), got.Size);
     }
 
     [Fact]

@@ -51,13 +51,13 @@ namespace BigPrint.Tests
     [Fact]
     public void ProjectFileRestoresItsSettingsAndDropsTheStamp()
     {
-      byte[] png = File.ReadAllBytes(Images.Png(400, 300, 100));
+      byte[] png = File.ReadAllBytes(Images.Png(400, 300, 100, g => g.FillRectangle(new SolidBrush(Color.FromArgb(200, 30, 30)), 50, 50, 200, 150)));
       var project = new Loaded.Settings();
       project.Grid = new GridSize_t { ShowGrid = true, SpacingCm = 7.5 };
       project.Units = UnitType.Inch;
       project.InkSaver = new InkSaverParameters_t { Mode = InkSaveMode.More, Gamma = 1.2f };
       project.PrintSettings = new PrintSetup.PrintSettings { IsLandscape = true, HorizOverlap = 1.5 };
-      project.Image = new Loaded.ImageSaveState_t { CurrentCropping = new Rectangle(10, 20, 200, 150), CalCmPerPix = 0.05, CalDistCm = 12, Valid = true };
+      project.Image = new Loaded.ImageSaveState_t { CurrentCropping = new Rectangle(10, 20, 200, 150), CalCmPerPix = 0.04, CalDistCm = 12, Point0 = new PointF(20, 30), Point1 = new PointF(200, 270), Valid = true };
       string file = Path.Combine(Path.GetTempPath(), "bigprint-project.bpf");
       using (var s = new FileStream(file, FileMode.Create))
       {
@@ -77,13 +77,15 @@ namespace BigPrint.Tests
         Assert.Equal(7.5, MainForm.GridSize.SpacingCm);
         Assert.Equal(UnitType.Inch, Program.UserUnitsCurrent);
         Assert.Equal(InkSaveMode.More, inksaver.InkSaverCurrent.Mode);
+        Assert.True(w.Item("Ink Saver", "Lighten more").Checked);
+        Assert.Equal(Color.FromArgb(245, 212, 212).ToArgb(), Loaded.Processed.GetPixel(140, 100).ToArgb());
         Assert.Equal(1.2f, inksaver.InkSaverCustom.Gamma);
         Assert.True(PrintSetup.printsettings.IsLandscape);
         Assert.Equal(1.5, PrintSetup.printsettings.HorizOverlap);
         Assert.Equal(new Rectangle(10, 20, 200, 150), Loaded.CurrentCropping);
         Assert.Equal(new Size(200, 150), Loaded.Processed.Size);
-        Assert.Equal(0.05, Loaded.CalCmPerPix);
-        Assert.Equal(12, Loaded.CalDistCm);
+        Assert.Equal(0.04, Loaded.CalCmPerPix);
+        Assert.Equal("300.0px = 4.724 inch", w.Form.Controls.OfType<StatusStrip>().Single().Items["StatusBar_Cal"].Text);
       }
     }
 
@@ -122,11 +124,48 @@ namespace BigPrint.Tests
     }
 
     [Fact]
-    public void PastedBitmapIsShown()
+    public void BmpOpensAtItsOwnResolutionElse96Dpi()
+    {
+      string bmp = Path.Combine(Path.GetTempPath(), "bigprint.bmp");
+      using (Bitmap b = Images.Read(Images.Png(400, 300, 100)))
+        b.Save(bmp, System.Drawing.Imaging.ImageFormat.Bmp);
+      byte[] file = File.ReadAllBytes(bmp);
+      foreach (var c in new[] { new { Ppm = 3937, Status = "39.4px = 1.00cm" }, new { Ppm = 0, Status = "37.8px = 1.00cm" } })
+      {
+        BitConverter.GetBytes(c.Ppm).CopyTo(file, 38);
+        BitConverter.GetBytes(c.Ppm).CopyTo(file, 42);
+        File.WriteAllBytes(bmp, file);
+        using (var w = new Window(bmp))
+        {
+          Assert.Equal(c.Status, w.Form.Controls.OfType<StatusStrip>().Single().Items["StatusBar_Cal"].Text);
+          Assert.True(w.Item("View", "Fit to screen").Checked);
+        }
+      }
+    }
+
+    [Fact]
+    public void FileThatIsNoImageLeavesTheWindowEmpty()
+    {
+      string file = Path.Combine(Path.GetTempPath(), "bigprint-text.png");
+      File.WriteAllText(file, "not an image");
+      Window w = null;
+      var said = Dialogs.Answer(() => w = new Window(file));
+      using (w)
+      {
+        Assert.Contains(said, m => m.Contains("File does not cointain a bitmap image"));
+        Assert.True(Loaded.NoImageLoaded);
+        Assert.EndsWith("(no file opened) - BigPrint - Eval copy", w.Form.Text);
+      }
+    }
+
+    [Fact]
+    public void PasteShowsTheBitmapOrSaysThereIsNone()
     {
       using (var w = new Window())
       using (var bitmap = new Bitmap(120, 80))
       {
+        Assert.Contains(Dialogs.Answer(() => w.Click("File", "Paste image")), m => m.Contains("Cipboard does not cointain a bitmap"));
+        Assert.True(Loaded.NoImageLoaded);
         bitmap.SetPixel(7, 5, Color.FromArgb(255, 10, 200, 30));
         Window.Call(w.Form, "LoadImage", "<clipboard>", new DataObject(DataFormats.Bitmap, bitmap));
         Assert.Equal("<clipboard> - BigPrint - Eval copy", w.Form.Text);

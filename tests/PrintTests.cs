@@ -20,9 +20,14 @@ namespace BigPrint.Tests
       return controller.GetPreviewPageInfo().Select(p => (Bitmap)p.Image).ToArray();
     }
 
+    static bool Near(Color want, Color got)
+    {
+      return Math.Abs(want.R - got.R) + Math.Abs(want.G - got.G) + Math.Abs(want.B - got.B) < 60;
+    }
+
     static void IsNear(Color want, Color got)
     {
-      Assert.True(Math.Abs(want.R - got.R) + Math.Abs(want.G - got.G) + Math.Abs(want.B - got.B) < 60, want + " != " + got);
+      Assert.True(Near(want, got), want + " != " + got);
     }
 
     // The corner of each sheet of a 2 x 2 print of the quarters image holds its own quarter.
@@ -51,11 +56,13 @@ namespace BigPrint.Tests
         w.Click("Print", "Landscape");
         Assert.Equal(1, Window.Pages.PagesWide);
         Assert.True(Window.Pages.PixPerPageWidth > Window.Pages.PixPerPageHeight);
-        Assert.True(PrintSetup.NewDocument().DefaultPageSettings.Landscape);
+        Rectangle page = PrintSetup.NewDocument().DefaultPageSettings.Bounds;
+        Assert.True(page.Width > page.Height);
 
         w.Key('l');
         Assert.Equal(2, Window.Pages.PagesWide);
-        Assert.False(PrintSetup.NewDocument().DefaultPageSettings.Landscape);
+        page = PrintSetup.NewDocument().DefaultPageSettings.Bounds;
+        Assert.True(page.Width < page.Height);
       }
     }
 
@@ -76,18 +83,31 @@ namespace BigPrint.Tests
       }
     }
 
+    // A 2 x 2 print of the quarters image, in either orientation: each sheet of that shape holds
+    // its own quarter in its corner, the whole of its part, and the stamp.
+    static void EachSheetHoldsItsPart(Bitmap[] sheets, bool landscape)
+    {
+      Assert.Equal(4, sheets.Length);
+      for (int i = 0; i < 4; i++)
+      {
+        Bitmap sheet = sheets[i];
+        Assert.Equal(landscape, sheet.Width > sheet.Height);
+        IsNear(Corners[i], sheet.GetPixel(sheet.Width / 100, sheet.Height / 100));
+        // The stamp's box, beside its text, just below the middle.
+        Assert.Contains(new[] { 0, 1, 2 }, k => Near(Color.LightBlue, sheet.GetPixel(sheet.Width / 2, sheet.Height / 2 + k * sheet.Height / 16)));
+      }
+      // The first sheet is 8 inches of red, then green to its far edge (11.69 or 8.27 inches).
+      IsNear(Color.Lime, sheets[0].GetPixel(sheets[0].Width * 97 / 100, sheets[0].Height / 100));
+    }
+
     [Fact]
     public void PreviewDrawsEachPageItsPartWithTheStamp()
     {
       using (var w = new Window(Images.Png(1600, 1200, 100, g => Images.Quarters(g, 1600, 1200))))
       {
-        Bitmap[] pages = Preview();
-        Assert.Equal(4, pages.Length);
-        for (int i = 0; i < 4; i++)
-        {
-          IsNear(Corners[i], pages[i].GetPixel(pages[i].Width / 100, pages[i].Height / 100));
-          IsNear(Color.LightBlue, pages[i].GetPixel(pages[i].Width / 2, pages[i].Height / 2 + pages[i].Height / 8));
-        }
+        EachSheetHoldsItsPart(Preview(), false);
+        w.Click("Print", "Landscape");
+        EachSheetHoldsItsPart(Preview(), true);
       }
     }
 
@@ -96,30 +116,52 @@ namespace BigPrint.Tests
     {
       string outDir = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
       Directory.CreateDirectory(outDir);
-      foreach (string old in Directory.GetFiles(outDir, "*.pdf"))
-        File.Delete(old);
       using (var w = new Window(Images.Png(1600, 1200, 100, g => Images.Quarters(g, 1600, 1200))))
       {
-        PrintSetup.PrintNow();
-        string pdf = null;
-        for (int t = 0; t < 600 && pdf == null; t++)
-        {
-          Thread.Sleep(100);
-          pdf = Directory.GetFiles(outDir, "*.pdf").FirstOrDefault(Complete);
-        }
-        Assert.NotNull(pdf);
-        string prefix = Path.Combine(Path.GetTempPath(), "bigprint-sheet");
-        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftoppm", "-r 10 -png \"" + pdf + "\" " + prefix) { UseShellExecute = false }).WaitForExit();
-        string[] sheets = Directory.GetFiles(Path.GetTempPath(), "bigprint-sheet-*.png").OrderBy(f => f).ToArray();
-        Assert.Equal(4, sheets.Length);
-        for (int i = 0; i < 4; i++)
-          using (Bitmap sheet = Images.Read(sheets[i]))
-          {
-            Assert.True(sheet.Width < sheet.Height);
-            IsNear(Corners[i], sheet.GetPixel(1, 1));
-            IsNear(Color.LightBlue, sheet.GetPixel(sheet.Width / 2, sheet.Height / 2 + sheet.Height / 8));
-            File.Delete(sheets[i]);
-          }
+        EachSheetHoldsItsPart(Printed(outDir), false);
+        w.Click("Print", "Landscape");
+        EachSheetHoldsItsPart(Printed(outDir), true);
+      }
+    }
+
+    /// <summary>Prints, waits for the PDF and reads its sheets back.</summary>
+    static Bitmap[] Printed(string outDir)
+    {
+      foreach (string old in Directory.GetFiles(outDir, "*.pdf"))
+        File.Delete(old);
+      PrintSetup.PrintNow();
+      string pdf = null;
+      for (int t = 0; t < 600 && pdf == null; t++)
+      {
+        Thread.Sleep(100);
+        pdf = Directory.GetFiles(outDir, "*.pdf").FirstOrDefault(Complete);
+      }
+      Assert.NotNull(pdf);
+      string prefix = Path.Combine(Path.GetTempPath(), "bigprint-sheet");
+      System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftoppm", "-r 10 -png \"" + pdf + "\" " + prefix) { UseShellExecute = false }).WaitForExit();
+      string[] files = Directory.GetFiles(Path.GetTempPath(), "bigprint-sheet-*.png").OrderBy(f => f).ToArray();
+      Bitmap[] sheets = files.Select(Images.Read).ToArray();
+      foreach (string f in files)
+        File.Delete(f);
+      return sheets;
+    }
+
+    [Fact]
+    public void StampSitsOnTheMiddleOfThePrintedBand()
+    {
+      using (var w = new Window(Images.Png(600, 400, 100)))
+      {
+        PrintSetup setup = Settings(w);
+        Assert.False(Control<CheckBox>(setup, "PrintOverlap").Checked);
+        Control<NumericUpDown>(setup, "PerPageVert").Value = 10;
+        Bitmap page = Preview()[0];
+        // The band is the middle 10 cm of the sheet: the stamp's box is centred on it.
+        var box = (from y in Enumerable.Range(0, page.Height / 4)
+                   from x in Enumerable.Range(0, page.Width / 4)
+                   where page.GetPixel(x * 4, y * 4).ToArgb() == Color.LightBlue.ToArgb()
+                   select new Point(x * 4, y * 4)).ToArray();
+        Assert.InRange((box.Min(p => p.X) + box.Max(p => p.X)) / 2, page.Width / 2 - 10, page.Width / 2 + 10);
+        Assert.InRange((box.Min(p => p.Y) + box.Max(p => p.Y)) / 2, page.Height / 2 - 10, page.Height / 2 + 10);
       }
     }
 

@@ -38,6 +38,7 @@ namespace BigPrint.Tests
 
         w.Click("File", "Close");
         Assert.True(Loaded.NoImageLoaded);
+        Assert.Equal(new System.Drawing.Size(1, 1), Loaded.Processed.Size);
         Assert.Equal("(no file opened) - BigPrint - Eval copy", w.Form.Text);
       }
       File.Delete(file);

@@ -112,8 +112,9 @@ namespace BigPrint.Tests
         w.Click("Image", "Calibrate scale by distance");
         PlacePoints(w, new PointF(20, 15), new PointF(320, 15));
         var said = Dialogs.Answer(() => Window.Call(w.Form, "myDisplay_MouseUp", null, null), Dialogs.Number("180", "cm"));
-        Assert.Contains(said, m => m.Contains("too many pages"));
+        Assert.Single(said, m => m.Contains("too many pages"));
         Assert.Equal(10.0 / 300, Loaded.CalCmPerPix, 9);
+        Assert.Equal("30.0px = 1.00cm", w.Form.Controls.OfType<StatusStrip>().Single().Items["StatusBar_Cal"].Text);
         Assert.Equal(new PointF(10, 10), Loaded.CalPoint[0]);
 
         w.Click("Image", "Calibrate scale by distance");
@@ -172,8 +173,12 @@ namespace BigPrint.Tests
         Assert.False(w.Item("Image", "Undo crop").Enabled);
 
         Loaded.SelectPoints = new Loaded.SelPoints_t { x1 = 10, y1 = 10, x2 = 110, y2 = 60, Active = true };
+        Window.Call(w.Form, "UpdateSelectionStatusBar");
+        var status = w.Form.Controls.OfType<StatusStrip>().Single().Items["StatusBar_selection"];
+        Assert.StartsWith("Selected: ", status.Text);
         w.Key((char)27);
         Assert.False(Loaded.SelectPoints.Active);
+        Assert.StartsWith("Image: ", status.Text);
       }
     }
   }
