@@ -290,10 +290,14 @@ namespace BigPrint
                     RestoreImageState(StateToRestore);
                     PrintSetup.SetLandscape(PrintSetup.printsettings.IsLandscape);
                     SelectPoints = StateToRestore.SelectPoints;
-                    // The project's ink saver mode is applied as LoadSettings applies the saved one.
+                    // The project's ink saver mode is applied as LoadSettings applies the saved one;
+                    // that also processes the bitmap.
                     inksaver.NewInkSaveMode(inksaver.InkSaverCurrent.Mode);
                 }
-                Process.ProcessBitmap(out Processed, Bitmap, CurrentCropping);
+                else
+                {
+                    Process.ProcessBitmap(out Processed, Bitmap, CurrentCropping);
+                }
                 PrintSetup.CalcPagesAcross();
                 return (true);
             }

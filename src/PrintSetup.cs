@@ -514,13 +514,10 @@ namespace BigPrint
 			// Mono hands the same Graphics to every page: its state is put back when the page ends.
 			GraphicsState pageState = g.Save ();
 			// Mono's page Graphics report an empty visible area; the sheet is then PageBounds,
-			// which Mono does not turn for landscape.
+			// already landscape-shaped there because NewDocument turns the paper itself.
 			RectangleF sheet = g.VisibleClipBounds;
-			if (sheet.IsEmpty) {
+			if (sheet.IsEmpty)
 				sheet = pe.PageBounds;
-				if (printsettings.IsLandscape && sheet.Width < sheet.Height)
-					sheet = new RectangleF (sheet.Y, sheet.X, sheet.Height, sheet.Width);
-			}
 
 			float clipX0, clipY0;
 
@@ -764,8 +761,8 @@ namespace BigPrint
 		{
 			PrintDocument pd = new PrintDocument ();
 			pd.PrinterSettings = CurrentPrintSettings;
-			pd.DefaultPageSettings.Landscape = printsettings.IsLandscape;
 			PageSettings page = pd.DefaultPageSettings;
+			page.Landscape = printsettings.IsLandscape;
 			if (page.Landscape && page.PrintableArea.IsEmpty) {
 				page.PaperSize = new PaperSize (page.PaperSize.PaperName, page.PaperSize.Height, page.PaperSize.Width);
 				page.Landscape = false;
