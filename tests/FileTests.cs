@@ -85,7 +85,7 @@ namespace BigPrint.Tests
         Assert.Equal(new Rectangle(10, 20, 200, 150), Loaded.CurrentCropping);
         Assert.Equal(new Size(200, 150), Loaded.Processed.Size);
         Assert.Equal(0.04, Loaded.CalCmPerPix);
-        Assert.Equal("300.0px = 4.724 inch", w.Form.Controls.OfType<StatusStrip>().Single().Items["StatusBar_Cal"].Text);
+        Assert.Equal("300.0px = 4.724 inch", w.Status("StatusBar_Cal"));
       }
     }
 
@@ -137,7 +137,7 @@ namespace BigPrint.Tests
         File.WriteAllBytes(bmp, file);
         using (var w = new Window(bmp))
         {
-          Assert.Equal(c.Status, w.Form.Controls.OfType<StatusStrip>().Single().Items["StatusBar_Cal"].Text);
+          Assert.Equal(c.Status, w.Status("StatusBar_Cal"));
           Assert.True(w.Item("View", "Fit to screen").Checked);
         }
       }

@@ -32,8 +32,7 @@ namespace BigPrint.Tests
         Assert.Equal(1, Window.Pages.PagesWide);
         Assert.Equal(1, Window.Pages.PagesHigh);
         Assert.True(PrintSetup.EvalStamping);
-        var status = w.Form.Controls.OfType<StatusStrip>().Single().Items;
-        Assert.Equal("39.4px = 1.00cm", status["StatusBar_Cal"].Text);
+        Assert.Equal("39.4px = 1.00cm", w.Status("StatusBar_Cal"));
         Assert.True(w.Form.Controls.Find("myDispArea", true)[0].Width > 0);
 
         w.Click("File", "Close");

@@ -65,6 +65,12 @@ namespace BigPrint.Tests
       return item;
     }
 
+    /// <summary>The text of the status bar item of that name.</summary>
+    public string Status(string name)
+    {
+      return Form.Controls.OfType<StatusStrip>().Single().Items[name].Text;
+    }
+
     public void Click(params string[] menuPath)
     {
       Item(menuPath).PerformClick();

@@ -84,9 +84,8 @@ namespace BigPrint.Tests
       {
         w.Click("View", "Units", "Inches");
         Assert.Equal(UnitType.Inch, Program.UserUnitsCurrent);
-        var status = w.Form.Controls.OfType<StatusStrip>().Single().Items;
-        Assert.Equal("100.0px = 1.000 inch", status["StatusBar_Cal"].Text);
-        Assert.Equal("Image: 4.000 inch x 3.000 inch  ", status["StatusBar_selection"].Text);
+        Assert.Equal("100.0px = 1.000 inch", w.Status("StatusBar_Cal"));
+        Assert.Equal("Image: 4.000 inch x 3.000 inch  ", w.Status("StatusBar_selection"));
       }
     }
 
@@ -114,7 +113,7 @@ namespace BigPrint.Tests
         var said = Dialogs.Answer(() => Window.Call(w.Form, "myDisplay_MouseUp", null, null), Dialogs.Number("180", "cm"));
         Assert.Single(said, m => m.Contains("too many pages"));
         Assert.Equal(10.0 / 300, Loaded.CalCmPerPix, 9);
-        Assert.Equal("30.0px = 1.00cm", w.Form.Controls.OfType<StatusStrip>().Single().Items["StatusBar_Cal"].Text);
+        Assert.Equal("30.0px = 1.00cm", w.Status("StatusBar_Cal"));
         Assert.Equal(new PointF(10, 10), Loaded.CalPoint[0]);
 
         w.Click("Image", "Calibrate scale by distance");
@@ -174,11 +173,10 @@ namespace BigPrint.Tests
 
         Loaded.SelectPoints = new Loaded.SelPoints_t { x1 = 10, y1 = 10, x2 = 110, y2 = 60, Active = true };
         Window.Call(w.Form, "UpdateSelectionStatusBar");
-        var status = w.Form.Controls.OfType<StatusStrip>().Single().Items["StatusBar_selection"];
-        Assert.StartsWith("Selected: ", status.Text);
+        Assert.StartsWith("Selected: ", w.Status("StatusBar_selection"));
         w.Key((char)27);
         Assert.False(Loaded.SelectPoints.Active);
-        Assert.StartsWith("Image: ", status.Text);
+        Assert.StartsWith("Image: ", w.Status("StatusBar_selection"));
       }
     }
   }
