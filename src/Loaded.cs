@@ -227,7 +227,8 @@ namespace BigPrint
                             inksaver.InkSaverCustom.Mode = InkSaveMode.Custom;
                             PrintSetup.printsettings = input.PrintSettings;
                             StateToRestore = input.Image;
-                            MainForm.MainFormS.UpdateGridMenuChecks();
+                            if (MainForm.MainFormS != null)
+                                MainForm.MainFormS.UpdateGridMenuChecks();
                             if (!Verify.Licensee.IsFullVersion)
                             {
                                 MessageBox.Show("Acting as full version for this file\n(no Eval stamping on printout)\n", "BigPrint");

@@ -1619,6 +1619,8 @@ namespace BigPrint
 			Console.Write("Loading {0}", Args[1]);
 			// The settings put in the defaults (gamma, colour multipliers) that processing needs.
 			settings.LoadSettings();
+			// The 1x1 start bitmap the window's constructor sets; a project file's restore reads it.
+			Loaded.Processed = new Bitmap(1, 1);
 			Loaded.LoadImageDo(Args[1], null);
 			// The calibration points are reset to unset, because the display code treats -10000 as
 			// unset.
@@ -1741,7 +1743,8 @@ namespace BigPrint
 			if (Loaded.Bitmap != null)
 			{
 				Process.ProcessBitmap(out Loaded.Processed, Loaded.Bitmap, Loaded.CurrentCropping);
-				MainFormS.myDispArea.Refresh();
+				if (MainFormS != null)
+					MainFormS.myDispArea.Refresh();
 			}
 		}
 
@@ -1983,12 +1986,17 @@ namespace BigPrint
 			{
 				// CalDistPx must already hold the pixel distance between the points; a zero would
 				// give an infinite scale, which NewCalCmPerPix then rejects as too large. A refused
-				// distance is not kept, and the rolled-back points give CalDistPx again, so the
-				// texts go on telling the scale in force.
+				// distance is not kept: the rolled-back points give CalDistPx again, and their
+				// distance at the scale in force comes back with them.
 				if (NewCalCmPerPix(Calibrate.CalDistEntered / Loaded.CalDistPx))
 				{
 					Loaded.CalDistCm = Calibrate.CalDistEntered;
 					Loaded.Calstate = Loaded.CalState.Calibrated_dist;
+				}
+				else if (Loaded.CalPoint[0].X > - 10000)
+				{
+					UpdateCalDistPx();
+					Loaded.CalDistCm = Loaded.CalDistPx * Loaded.CalCmPerPix;
 				}
 				UpdateCalDistPx();
 				UpdateCalStatusText();
@@ -2082,6 +2090,7 @@ namespace BigPrint
 							if (! GetCalibrationDist())
 							{
 								Loaded.MeasureMode = true;
+								measureToolStripMenuItem.Checked = Loaded.MeasureMode;
 								InvalidateCrosshair(-1);
 								StatusBar_Cal.Text = "";
 								return;

@@ -231,7 +231,8 @@ namespace BigPrint
             InkSaverCurrent.Mode = NewMode;
 
             // The main window menu checks are kept in step with the current mode.
-            MainForm.MainFormS.UpdateInkSaverMenuChecks(InkSaverCurrent.Mode);
+            if (MainForm.MainFormS != null)
+                MainForm.MainFormS.UpdateInkSaverMenuChecks(InkSaverCurrent.Mode);
 
             UpdatePresets();
             MainForm.ReprocessBitmap();

@@ -105,6 +105,18 @@ namespace BigPrint.Tests
     }
 
     [Fact]
+    public void ProjectFileGivesItsCropWithItsInkSaving()
+    {
+      string output = Out();
+      Assert.Contains(Dialogs.Answer(() => Run("-cl", Images.Project(), output)), m => m.Contains("Acting as full version for this file"));
+      using (Bitmap got = Images.Read(output))
+      {
+        Assert.Equal(new Size(200, 150), got.Size);
+        Assert.Equal(Color.FromArgb(245, 212, 212).ToArgb(), got.GetPixel(140, 100).ToArgb());
+      }
+    }
+
+    [Fact]
     public void AloneItPrintsTheSyntax()
     {
       Assert.StartsWith("Syntas: bigprint -cl infile", Run("-cl"));

@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
-using System.Xml.Serialization;
 using Xunit;
 
 namespace BigPrint.Tests
@@ -51,22 +50,7 @@ namespace BigPrint.Tests
     [Fact]
     public void ProjectFileRestoresItsSettingsAndDropsTheStamp()
     {
-      byte[] png = File.ReadAllBytes(Images.Png(400, 300, 100, g => g.FillRectangle(new SolidBrush(Color.FromArgb(200, 30, 30)), 50, 50, 200, 150)));
-      var project = new Loaded.Settings();
-      project.Grid = new GridSize_t { ShowGrid = true, SpacingCm = 7.5 };
-      project.Units = UnitType.Inch;
-      project.InkSaver = new InkSaverParameters_t { Mode = InkSaveMode.More, Gamma = 1.2f };
-      project.PrintSettings = new PrintSetup.PrintSettings { IsLandscape = true, HorizOverlap = 1.5 };
-      project.Image = new Loaded.ImageSaveState_t { CurrentCropping = new Rectangle(10, 20, 200, 150), CalCmPerPix = 0.04, CalDistCm = 12, Point0 = new PointF(20, 30), Point1 = new PointF(200, 270), Valid = true };
-      string file = Path.Combine(Path.GetTempPath(), "bigprint-project.bpf");
-      using (var s = new FileStream(file, FileMode.Create))
-      {
-        s.Write(png, 0, png.Length);
-        s.Write(new byte[] { 13, 10, 13, 10 }, 0, 4);
-        int at = (int)s.Position;
-        new XmlSerializer(typeof(Loaded.Settings)).Serialize(s, project);
-        s.Write(new byte[] { (byte)'B', (byte)'i', (byte)'g', (byte)'r', (byte)at, (byte)(at >> 8), (byte)(at >> 16), (byte)(at >> 24) }, 0, 8);
-      }
+      string file = Images.Project();
       Window w = null;
       var said = Dialogs.Answer(() => w = new Window(file));
       using (w)

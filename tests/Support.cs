@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using Xunit;
 
 // Mono's static state is shared by all forms: the tests run one at a time.
@@ -202,6 +203,31 @@ namespace BigPrint.Tests
           c = (c & 1) != 0 ? 0xedb88320 ^ (c >> 1) : c >> 1;
       }
       return ~c;
+    }
+
+    /// <summary>
+    /// A project file: a 400 x 300 image with a mid-red block at 50,50 (200 x 150), then its
+    /// settings (crop 10,20 200 x 150, Lighten more, grid, inches, landscape).
+    /// </summary>
+    public static string Project()
+    {
+      byte[] png = File.ReadAllBytes(Png(400, 300, 100, g => g.FillRectangle(new SolidBrush(Color.FromArgb(200, 30, 30)), 50, 50, 200, 150)));
+      var project = new Loaded.Settings();
+      project.Grid = new GridSize_t { ShowGrid = true, SpacingCm = 7.5 };
+      project.Units = UnitType.Inch;
+      project.InkSaver = new InkSaverParameters_t { Mode = InkSaveMode.More, Gamma = 1.2f };
+      project.PrintSettings = new PrintSetup.PrintSettings { IsLandscape = true, HorizOverlap = 1.5 };
+      project.Image = new Loaded.ImageSaveState_t { CurrentCropping = new Rectangle(10, 20, 200, 150), CalCmPerPix = 0.04, CalDistCm = 12, Point0 = new PointF(20, 30), Point1 = new PointF(200, 270), Valid = true };
+      string file = Path.Combine(Path.GetTempPath(), "bigprint-project.bpf");
+      using (var s = new FileStream(file, FileMode.Create))
+      {
+        s.Write(png, 0, png.Length);
+        s.Write(new byte[] { 13, 10, 13, 10 }, 0, 4);
+        int at = (int)s.Position;
+        new XmlSerializer(typeof(Loaded.Settings)).Serialize(s, project);
+        s.Write(new byte[] { (byte)'B', (byte)'i', (byte)'g', (byte)'r', (byte)at, (byte)(at >> 8), (byte)(at >> 16), (byte)(at >> 24) }, 0, 8);
+      }
+      return file;
     }
 
     /// <summary>Four colour quarters: red, green on top, blue, yellow below.</summary>

@@ -113,15 +113,29 @@ namespace BigPrint.Tests
         var said = Dialogs.Answer(() => Window.Call(w.Form, "myDisplay_MouseUp", null, null), Dialogs.Number("180", "cm"));
         Assert.Single(said, m => m.Contains("too many pages"));
         Assert.Equal(10.0 / 300, Loaded.CalCmPerPix, 9);
-        Assert.Equal("30.0px = 1.00cm", w.Status("StatusBar_Cal"));
+        Assert.Equal("300.0px = 10.00cm", w.Status("StatusBar_Cal"));
         Assert.Equal(new PointF(10, 10), Loaded.CalPoint[0]);
+        // The accepted distance came back with its points, so a drag rescales from it.
+        Loaded.CalPoint[1] = new PointF(210, 10);
+        Window.Set(w.Form, "DragingCalPoint", 1);
+        Window.Call(w.Form, "myDisplay_MouseUp", null, null);
+        Assert.Equal(10.0 / 200, Loaded.CalCmPerPix, 9);
+        Assert.Equal(10.0, Loaded.CalDistCm, 9);
+
+        w.Click("Image", "Calibrate scale by distance");
+        PlacePoints(w, new PointF(10, 10), new PointF(310, 10));
+        Dialogs.Answer(() => Window.Call(w.Form, "myDisplay_MouseUp", null, null));
+        Assert.True(Loaded.MeasureMode);
+        Assert.True(w.Item("Image", "Measure image").Checked);
+        w.Click("Image", "Measure image");
+        Assert.False(Loaded.MeasureMode);
 
         w.Click("Image", "Calibrate scale by distance");
         PlacePoints(w, new PointF(10, 10), new PointF(30, 10));
         said = Dialogs.Answer(() => Window.Call(w.Form, "myDisplay_MouseUp", null, null));
         Assert.Contains(said, m => m.Contains("Not enough distance between points"));
         Assert.False(Loaded.CalDistValid);
-        Assert.Equal(10.0 / 300, Loaded.CalCmPerPix, 9);
+        Assert.Equal(10.0 / 200, Loaded.CalCmPerPix, 9);
       }
     }
 
