@@ -1998,7 +1998,6 @@ namespace BigPrint
 					UpdateCalDistPx();
 					Loaded.CalDistCm = Loaded.CalDistPx * Loaded.CalCmPerPix;
 				}
-				UpdateCalDistPx();
 				UpdateCalStatusText();
 				PrintSetup.CalcPagesAcross();
 				UpdateSelectionStatusBar();
