@@ -313,9 +313,9 @@ namespace BigPrint
                 if (adjust > 0)
                 {
                     UpdatingForm = true;
-                    AdjustCurrent.RedMult *= adjust;
-                    AdjustCurrent.GreenMult *= adjust;
-                    AdjustCurrent.BlueMult *= adjust;
+                    AdjustCurrent.RedMult = InSliderRange(AdjustCurrent.RedMult * adjust);
+                    AdjustCurrent.GreenMult = InSliderRange(AdjustCurrent.GreenMult * adjust);
+                    AdjustCurrent.BlueMult = InSliderRange(AdjustCurrent.BlueMult * adjust);
                     UpdateSliders();
                     UpdatingForm = false;
                 }
@@ -361,9 +361,19 @@ namespace BigPrint
             // Green counts twice in the grey target. For R=100, G=120, B=80 the target is 105 and
             // red's multiplier is 1.05.
             target = (color.R + (color.G * 2) + color.B) / 4;
-            AdjustCurrent.RedMult = target / color.R;
-            AdjustCurrent.GreenMult = target / color.G;
-            AdjustCurrent.BlueMult = target / color.B;
+            AdjustCurrent.RedMult = InSliderRange(target / color.R);
+            AdjustCurrent.GreenMult = InSliderRange(target / color.G);
+            AdjustCurrent.BlueMult = InSliderRange(target / color.B);
+        }
+
+        /// <summary>
+        /// Keeps a multiplier inside the sliders' 0.25..4.0. A channel that averages zero gives
+        /// infinity and so 4.0; a black average (0 / 0) leaves the multiplier at 1.
+        /// </summary>
+        static float InSliderRange(float mult)
+        {
+            if (float.IsNaN(mult)) return 1;
+            return Math.Max(0.25f, Math.Min(4f, mult));
         }
     }
 }

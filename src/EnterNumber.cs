@@ -193,12 +193,14 @@ namespace BigPrint
 
     void Finish()
     {
-      // An entry that does not parse, or that is zero, leaves the dialog open and sets no result.
+      // An empty box, or a number that is zero, leaves the dialog open and sets no result. A
+      // number followed by unit letters keeps the value its digits gave.
       if (double.TryParse(Distance.Text, out ParsedNum))
       {
         HaveNumber = true;
         CalDistValue = ParsedNum;
       }
+      else if (Distance.Text == "") HaveNumber = false;
       if (HaveNumber && CalDistValue != 0)
       {
         DialogResult = DialogResult.OK;
@@ -220,9 +222,9 @@ namespace BigPrint
 
     private void Distance_KeyPress(object sender, KeyPressEventArgs e)
     {
-      // Once the box is empty or holds one character, unit letters are refused until a digit
-      // parses again.
-      if (Distance.Text.Length <= 1) HaveNumber = false;
+      // Once the box is empty, or a backspace is about to empty it, unit letters are refused
+      // until a digit parses again.
+      if (Distance.Text.Length == 0 || (Distance.Text.Length == 1 && e.KeyChar == 8)) HaveNumber = false;
 
       switch (e.KeyChar)
       {

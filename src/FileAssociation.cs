@@ -22,19 +22,19 @@ namespace BigPrint
       {
       try
         {
-        RegistryKey association = Registry.ClassesRoot.CreateSubKey(".bpf");
-        association.SetValue("", "BigPrint");
+        using (RegistryKey association = Registry.ClassesRoot.CreateSubKey(".bpf"))
+          association.SetValue("", "BigPrint");
         RegistryKey filetype;
 
         using (filetype = Registry.ClassesRoot.CreateSubKey("BigPrint"))
           {
           filetype.SetValue("", "BigPrint Program");
-          RegistryKey icon2 = filetype.CreateSubKey("DefaultIcon");
-          icon2.SetValue("", ToShortPathName(icon));
-          RegistryKey open = filetype.CreateSubKey(@"Shell\Open\Command");
+          using (RegistryKey icon2 = filetype.CreateSubKey("DefaultIcon"))
+            icon2.SetValue("", ToShortPathName(icon));
           // The short path has no spaces, which lets OldPath recover it by splitting on the first
           // space.
-          open.SetValue("", ToShortPathName(application) + " \"%1\"");
+          using (RegistryKey open = filetype.CreateSubKey(@"Shell\Open\Command"))
+            open.SetValue("", ToShortPathName(application) + " \"%1\"");
           }
         }
       catch
@@ -50,10 +50,13 @@ namespace BigPrint
       if (filetype == null)
         return (null);
 
-      filetype = filetype.OpenSubKey(@"Shell\Open\Command");
+      using (RegistryKey programkey = filetype)
+        filetype = programkey.OpenSubKey(@"Shell\Open\Command");
       if (filetype == null)
         return (null);
-      string oldcommand = (string)filetype.GetValue("");
+      string oldcommand;
+      using (filetype)
+        oldcommand = (string)filetype.GetValue("");
       if (oldcommand == null)
         return (null);
       return (oldcommand.Split(' ')[0]);
@@ -87,14 +90,15 @@ namespace BigPrint
       string existingPath = OldPath();
       if (existingPath != null)
         {
-        // Normalising lets the comparison below match the executable path.
+        // Normalising lets the comparison below match the executable's short path, the form
+        // DoAssociate writes.
         existingPath = Path.GetFullPath(existingPath); //remove any ../ ./  etc stuff
         if (!File.Exists(existingPath)) //was the shell association bogus?
           existingPath = null;
         }
 
       string IconPath = Path.GetDirectoryName(ExecutablePath) + "\\help\\bigprint.ico";
-      if (existingPath != ExecutablePath)   //do this stuff if the path has changed
+      if (existingPath != ToShortPathName(ExecutablePath))   //do this stuff if the path has changed
         {
         if (existingPath != null)
           {

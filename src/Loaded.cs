@@ -138,6 +138,7 @@ namespace BigPrint
                     Image MyImage = (System.Drawing.Image)clipboard.GetData(System.Windows.Forms.DataFormats.Bitmap);
                     Bitmap = new Bitmap(MyImage);
                     imgMemStream = null;
+                    StateToRestore.Valid = false;
                     CurrentCropping = new Rectangle(new Point(0, 0), Bitmap.Size);
                     Process.PrepareDistMap(Bitmap);
                     Process.ProcessBitmap(out Processed, Bitmap, CurrentCropping);
@@ -209,7 +210,7 @@ namespace BigPrint
                         try
                         {
                             imgMemStream.SetLength(imgMemStream.Length - 8);
-                            imgStreamLength = parmOffset;
+                            imgStreamLength = parmOffset - 4;
                             imgMemStream.Seek(parmOffset, SeekOrigin.Begin);
                             XmlSerializer importance = new XmlSerializer(typeof(Settings));
                             StreamReader reader = new StreamReader(imgMemStream, System.Text.Encoding.UTF8);
@@ -327,7 +328,7 @@ namespace BigPrint
             Stream output = new FileStream(OutName, FileMode.Create);
             if (imgMemStream != null)
             {   // from a file, images can't change anyway
-                output.Write(imgMemStream.ToArray(), 0, (int)imgMemStream.Length);
+                output.Write(imgMemStream.ToArray(), 0, (int)imgStreamLength);
             }
             else
             {   // this was NOT from a file, save as PNG with our tag
@@ -515,6 +516,7 @@ namespace BigPrint
                 (double)1,
                 (double)1, false, true, false);
             float Resolution = (float)(2.54 / CalCmPerPix);
+            OutGraphic.Dispose();
             OutBitmap.SetResolution(Resolution, Resolution);
             OutBitmap.Save(OutName, Encoder, myParameters);
             OutBitmap.Dispose();

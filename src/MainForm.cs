@@ -631,6 +631,7 @@ namespace BigPrint
 									sf.LineAlignment = StringAlignment.Center;
 									sf.Alignment = StringAlignment.Center;
 									g.DrawString(DispString, DistFont, drawbrush, len / 2, 0, sf);
+									sf.Dispose();
 									break;
 								}
 								if (DhortOnly)
@@ -642,6 +643,9 @@ namespace BigPrint
 								DhortOnly = true;
 							}
 							g.Transform = ot;
+							ot.Dispose();
+							DistFont.Dispose();
+							drawpen.Dispose();
 						}
 					}
 				}
@@ -719,6 +723,7 @@ namespace BigPrint
 			// once the mouse is released.
 			DrawDisplay(g, DisplayScale, DisplayScale, true, true, (DragMode != DragModes.calpoint));
 			g.Transform = op;
+			op.Dispose();
 
 			if (Loaded.SelectPoints.Active)
 			{
@@ -1008,14 +1013,15 @@ namespace BigPrint
 			WidthCm = Loaded.Processed.Width * NewCmPerPix;
 			HeightCm = Loaded.Processed.Height * NewCmPerPix;
 			// Calibrations over 1000 cm on a side, or over 100000 cm² in area, are refused. The
-			// points are rolled back to the last accepted pair, or cleared if none was ever
-			// accepted.
+			// points are rolled back to the last accepted pair and measured again, or cleared if
+			// none was ever accepted.
 			if (WidthCm > 1000 || HeightCm > 1000 || WidthCm * HeightCm > 100000)
 			{
 				MessageBox.Show("This calibration would result in an image spanning too many pages");
 				if (CalPointsOk != null)
 				{
-					Loaded.CalPoint = CalPointsOk;
+					Loaded.CalPoint = (PointF[])CalPointsOk.Clone();
+					UpdateCalDistPx();
 				}
 				else
 				{
@@ -1025,8 +1031,8 @@ namespace BigPrint
 			}
 
 			Loaded.CalCmPerPix = NewCmPerPix;
-			// The accepted points are copied, not shared, so later dragging cannot change the
-			// rollback copy.
+			// The accepted points are copied, here and on rollback, so later dragging cannot
+			// change the rollback copy.
 			CalPointsOk = (PointF[])Loaded.CalPoint.Clone();
 			return true;
 		}
@@ -1611,7 +1617,7 @@ namespace BigPrint
 		/// </summary>
 		public static int CmdLineMode(string[] Args)
 		{
-			if (Args.Length < 2)
+			if (Args.Length < 3)
 			{
 				Console.WriteLine("Syntas: bigprint -cl infile <do> <do> <do> .... outfile");
 				return -1;
@@ -1778,7 +1784,7 @@ namespace BigPrint
 				MouseOver.Image = false;
 			}
 
-			if (vScrollBar.Enabled || (hScrollBar.Enabled && ! SelectMode))
+			if ((vScrollBar.Enabled || hScrollBar.Enabled) && ! SelectMode)
 			{
 				Cursor = Cursors.Hand;
 			}
@@ -1986,7 +1992,7 @@ namespace BigPrint
 			{
 				// CalDistPx must already hold the pixel distance between the points; a zero would
 				// give an infinite scale, which NewCalCmPerPix then rejects as too large. A refused
-				// distance is not kept: the rolled-back points give CalDistPx again, and their
+				// distance is not kept: the rolled-back points have given CalDistPx again, and their
 				// distance at the scale in force comes back with them.
 				if (NewCalCmPerPix(Calibrate.CalDistEntered / Loaded.CalDistPx))
 				{
@@ -1995,7 +2001,6 @@ namespace BigPrint
 				}
 				else if (Loaded.CalPoint[0].X > - 10000)
 				{
-					UpdateCalDistPx();
 					Loaded.CalDistCm = Loaded.CalDistPx * Loaded.CalCmPerPix;
 				}
 				UpdateCalStatusText();
@@ -2059,7 +2064,7 @@ namespace BigPrint
 		private void myDisplay_MouseUp(System.Object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			DragMode = DragModes.none;
-			if (DragingCalPoint > 0 && Loaded.CalPoint[0].X == - 10000)
+			if (DragingCalPoint == 0 && Loaded.CalPoint[1].X == - 10000)
 			{
 				StatusBar_Cal.Text = "Set cal point 2";
 			}

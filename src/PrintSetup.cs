@@ -657,7 +657,9 @@ namespace BigPrint
 					g.FillRectangle (Brushes.LightBlue, stamperize);
 					g.DrawRectangle (Pens.Black, stamperize);
 					g.DrawString ("Eval\n       copy", StampFont, Brushes.Red, 0, 0);
+					StampFont.Dispose ();
 				}
+				matrix.Dispose ();
 				last = true;
 
 				// The cursor walks row by row through ToPrint. PageAcross wraps back to
@@ -744,6 +746,8 @@ namespace BigPrint
 			ppd.Width = 640;
 			ppd.Height = 500;
 			ppd.ShowDialog ();
+			ppd.Document.Dispose ();
+			ppd.Dispose ();
 		}
 		private void PrintPreview_Click (object sender, System.EventArgs e)
 		{

@@ -156,8 +156,8 @@ namespace BigPrint
             Math.Abs(DetectBmp[(j * 4) + 2] - DetectBmp[(j * 4) + 2 + 4]);
           ChangePix2 = Math.Abs(
             DetectBmp[(j * 4)    ] - DetectBmpNextLine[(j * 4)    ]) +
-            Math.Abs(DetectBmp[(j * 4) + 2] - DetectBmpNextLine[(j * 4) + 2]) * 2 +
-            Math.Abs(DetectBmp[(j * 4) + 1] - DetectBmpNextLine[(j * 4) + 1]);
+            Math.Abs(DetectBmp[(j * 4) + 1] - DetectBmpNextLine[(j * 4) + 1]) * 2 +
+            Math.Abs(DetectBmp[(j * 4) + 2] - DetectBmpNextLine[(j * 4) + 2]);
           if (ChangePix1 > Threshold || ChangePix2 > Threshold)
           {
             EdgeMap[i, j] = 1;
@@ -168,7 +168,7 @@ namespace BigPrint
           }
         }
       }
-      LastThreshold = Threshold;
+      LastThreshold = inksaver.InkSaverCurrent.EdgeThreshold;
     }
 
 
@@ -240,6 +240,7 @@ namespace BigPrint
       // The source stays locked until the punch step has read it.
       SourceBitmap.UnlockBits(SrcBmp);
       DetectBmp.UnlockBits(DetectBmpData);
+      DetectBmp.Dispose();
     }
 
 

@@ -77,7 +77,7 @@ namespace BigPrint
         sr.Close();
       }
     if (MainForm.GridSize.SpacingCm == 0)
-      MainForm.GridSize.SpacingCm = 5;
+      MainForm.GridSize.SpacingCm = 12;
     if (MainForm.MonitorCmPerPix == 0)
       MainForm.MonitorCmPerPix = 0.03;
     if (inksaver.InkSaverCurrent.Gamma==0)

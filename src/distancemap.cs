@@ -95,7 +95,7 @@ namespace BigPrint
 
           // The last column has no right neighbour, so only its left neighbour is used.
           temp = Horz[x1];
-          if (temp1 < temp) temp = temp1;
+          if (temp1 + 1 < temp) temp = temp1 + 1;
           Horz[x1] = temp + 2;
           if (line == stop)
             break;

@@ -92,6 +92,12 @@ namespace BigPrint.Tests
         Assert.InRange(Math.Abs(gr - b) / n, 0, 2);
         Assert.InRange(Math.Abs(r - b) / n, 0, 2);
       }
+      // Pure red averages zero in green and blue: their multipliers stop at the sliders' 4.0,
+      // so those channels stay dark.
+      Run("-cl", Images.Png(40, 30, 100, g => g.Clear(Color.Red)), "colors", output);
+      using (Bitmap got = Images.Read(output))
+        Assert.Equal(Color.FromArgb(63, 0, 0).ToArgb(), got.GetPixel(20, 15).ToArgb());
+      Assert.Equal(4f, ColorBalance.AdjustCurrent.GreenMult);
     }
 
     [Fact]
@@ -117,9 +123,13 @@ namespace BigPrint.Tests
     }
 
     [Fact]
-    public void AloneItPrintsTheSyntax()
+    public void WithoutAnOutputItPrintsTheSyntax()
     {
       Assert.StartsWith("Syntas: bigprint -cl infile", Run("-cl"));
+      string input = Images.Png(30, 20, 100);
+      byte[] before = File.ReadAllBytes(input);
+      Assert.StartsWith("Syntas: bigprint -cl infile", Run("-cl", input));
+      Assert.Equal(before, File.ReadAllBytes(input));
     }
   }
 }

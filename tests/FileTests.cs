@@ -155,6 +155,11 @@ namespace BigPrint.Tests
         Assert.Equal("<clipboard> - BigPrint - Eval copy", w.Form.Text);
         Assert.Equal(new Size(120, 80), Loaded.Processed.Size);
         Assert.Equal(Color.FromArgb(255, 10, 200, 30).ToArgb(), Loaded.Processed.GetPixel(7, 5).ToArgb());
+        // After a project, a pasted bitmap comes whole, with none of the project's crop.
+        Dialogs.Answer(() => Window.Call(w.Form, "LoadImage", Images.Project(), null));
+        Window.Call(w.Form, "LoadImage", "<clipboard>", new DataObject(DataFormats.Bitmap, bitmap));
+        Assert.Equal(new Rectangle(0, 0, 120, 80), Loaded.CurrentCropping);
+        Assert.Equal(new Size(120, 80), Loaded.Processed.Size);
       }
     }
 
