@@ -1,38 +1,57 @@
 namespace BigPrint
 {
-  /// <summary>
-  /// The monitor size as typed, together with the unit it was typed in.
-  /// </summary>
-  public struct MonitorSize_t
-  {
-    public float ValueEntered;
-    public UnitType UnitsEntered;
-  }
+    /// <summary>
+    /// RedMult, GreenMult and BlueMult scale the intensity before it is clamped to a byte. Both
+    /// thresholds are multiplied by 4 before they are compared with a pixel's level.
+    /// </summary>
+    public struct ColorAdjustParameters_t
+    {
+        public float RedMult;
+        public float GreenMult;
+        public float BlueMult;
+        public int FattenThreshold;
+        public int BlakingThreshold;
+    }
 
+    public enum InkSaveMode
+    {
+      Normal,
+      Some,
+      More,
+      Custom
+    }
 
-  /// <summary>
-  /// Page layout measured in image pixels, plus the number of pages across and down.
-  /// </summary>
-  public struct PageEdgesPx
-  {
-    public double PixPerPageWidth;
-    public double PixPerPageHeight;
-    public double PixTotPagesWidth;
-    public double PixTotPagesHeight;
-    public double CenteringOffsetX;
-    public double CenteringOffsetY;
-    public int PagesWide;
-    public int PagesHigh;
-  }
+    public struct InkSaverParameters_t
+    {
+        public InkSaveMode Mode;
+        public float Gamma;
+        public float BrightOffset;
+        public bool FadeOutEnabled;
+        /// <summary>
+        /// FadeoutPix is the width of the Gaussian fade. EdgeThreshold is multiplied by 4 before
+        /// use. DiscreteFadingLevels quantizes the fade only when it is 2 or more.
+        /// </summary>
+        public float FadeoutPix;
+        public int EdgeThreshold;
+        public int DiscreteFadingLevels;
+    }
 
+    public enum NumEnter
+    {
+      Caldist,
+      DPI,
+      MonitorSize,
+      PixelPitch,
+    }
 
-  internal struct LicenseeInfo
-  {
-    public bool IsFullVersion;
-    public bool ShowMessage;
-    public string Name;
-    public string Email;
-    public string TxnParm;
-    public string Address;
-  }
+    public struct GridSize_t
+    {
+      public double SpacingCm;
+      public bool ShowGrid;
+      public bool ShowDiagonals;
+      public bool AlignToPage;
+      public bool ExtendPastImage;
+      public bool GridBehindImage;
+    }
+
 }
