@@ -271,9 +271,9 @@ namespace BigPrint
             break;
           }
           // The key is accepted only if the text with the key appended still parses as a number.
-          bool i = double.TryParse(Distance.Text + e.KeyChar.ToString(), out ParsedNum);
-          e.Handled = !i;
-          if (i)
+          bool IsNumber = double.TryParse(Distance.Text + e.KeyChar.ToString(), out ParsedNum);
+          e.Handled = !IsNumber;
+          if (IsNumber)
           {
             CalDistValue = ParsedNum;
             HaveNumber = true;

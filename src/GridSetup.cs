@@ -263,16 +263,16 @@ namespace BigPrint
                     break;
             }
             UUSize = Program.UnitSize(Program.UserUnitsCurrent);
-            decimal MaxGridSize = (decimal)(MainForm.GridSize.SpacingCm / UUSize);
-            if (MaxGridSize > 100)
+            decimal Spacing = (decimal)(MainForm.GridSize.SpacingCm / UUSize);
+            if (Spacing > 100)
             {
-                MaxGridSize = (decimal)(100);
+                Spacing = (decimal)(100);
             }
-            if (MaxGridSize < (decimal).05)
+            if (Spacing < (decimal).05)
             {
-                MaxGridSize = (decimal).05;
+                Spacing = (decimal).05;
             }
-            GridSize.Value = MaxGridSize;
+            GridSize.Value = Spacing;
             ShowGridHV.Checked = MainForm.GridSize.ShowGrid;
             ShowGridDiag.Checked = MainForm.GridSize.ShowDiagonals;
             GridPastBitmap.Checked = MainForm.GridSize.ExtendPastImage;
@@ -335,7 +335,7 @@ namespace BigPrint
             GridAlignPage.Enabled = MainForm.GridSize.ExtendPastImage;
             GridAlignPix.Enabled = MainForm.GridSize.ExtendPastImage;
             GridBehind.Enabled = MainForm.GridSize.ExtendPastImage;
-            MainForm.NewGirdParms();
+            MainForm.NewGridParms();
         }
     }
 }

@@ -212,9 +212,9 @@ namespace BigPrint
                             imgMemStream.SetLength(imgMemStream.Length - 8);
                             imgStreamLength = parmOffset - 4;
                             imgMemStream.Seek(parmOffset, SeekOrigin.Begin);
-                            XmlSerializer importance = new XmlSerializer(typeof(Settings));
+                            XmlSerializer serializer = new XmlSerializer(typeof(Settings));
                             StreamReader reader = new StreamReader(imgMemStream, System.Text.Encoding.UTF8);
-                            Settings input = (Settings)importance.Deserialize(reader);
+                            Settings input = (Settings)serializer.Deserialize(reader);
                             MainForm.GridSize = input.Grid;
                             Program.UserUnitsCurrent = input.Units;
                             if (input.ColorAdjust.RedMult != 0.0
@@ -336,17 +336,17 @@ namespace BigPrint
                 EncoderParameters myParameters = new EncoderParameters();
                 myParameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)90);
                 ImageCodecInfo[] imageEncoders = ImageCodecInfo.GetImageEncoders();
-                ImageCodecInfo jpgImageEncoder = null;
+                ImageCodecInfo pngImageEncoder = null;
                 for (int k = 0; k < imageEncoders.Length; k++)
                 {
                     if (imageEncoders[k].MimeType == "image/png")
                     {
-                        jpgImageEncoder = imageEncoders[k];
+                        pngImageEncoder = imageEncoders[k];
                     }
                 }
                 float Resolution = (float)(2.54 / CalCmPerPix);
                 Bitmap.SetResolution(Resolution, Resolution);
-                Bitmap.Save(output, jpgImageEncoder, myParameters);
+                Bitmap.Save(output, pngImageEncoder, myParameters);
 
             }
             Settings outparm = new Settings();

@@ -103,7 +103,7 @@ namespace BigPrint
 		{
 			public bool Window;
 			public bool Image;
-			public bool OnSlection;
+			public bool OnSelection;
 			public bool s_left;
 			public bool s_right;
 			public bool s_top;
@@ -112,7 +112,7 @@ namespace BigPrint
 			public MouseActions Action;
 		}
 		private MouseOverItems MouseOver;
-		private int DragingCalPoint = -1;
+		private int DraggingCalPoint = -1;
 		private enum DragModes
 		{
 			none,
@@ -509,7 +509,7 @@ namespace BigPrint
 					Epen = Pens.DarkGreen;
 					Ebrush = Brushes.DarkGreen;
 				}
-				int deft = 0;
+				int DarkPoints = 0;
 				int j;
 				for (j = 0; j < 2; j++)
 				{
@@ -521,7 +521,7 @@ namespace BigPrint
 						if (IsImageDark((int)Loaded.CalPoint[j].X, (int)Loaded.CalPoint[j].Y))
 						{
 							CrosshairPen = pen;
-							deft++;
+							DarkPoints++;
 						}
 						else
 						{
@@ -567,7 +567,7 @@ namespace BigPrint
 
 							Pen drawpen;
 							Brush drawbrush;
-							if (IsImageDark((int)(Loaded.CalPoint[0].X + Loaded.CalPoint[1].X) / 2, (int)(Loaded.CalPoint[0].Y + Loaded.CalPoint[1].Y) / 2) && deft > 0)
+							if (IsImageDark((int)(Loaded.CalPoint[0].X + Loaded.CalPoint[1].X) / 2, (int)(Loaded.CalPoint[0].Y + Loaded.CalPoint[1].Y) / 2) && DarkPoints > 0)
 							{
 								drawpen = pen;
 								drawbrush = brush;
@@ -594,7 +594,7 @@ namespace BigPrint
 
 							//calibration measurement text
 							string DispString = " ? ";
-							bool DhortOnly = false;
+							bool ShortOnly = false;
 							double dist;
 							if (Loaded.MeasureMode)
 							{
@@ -609,10 +609,10 @@ namespace BigPrint
 								// the placeholder text is tried.
 								if (Loaded.CalDistCm == 0)
 								{
-									DhortOnly = true;
+									ShortOnly = true;
 								}
 							}
-							if (! DhortOnly)
+							if (! ShortOnly)
 							{
 								DispString = Program.FormatDist(dist);
 							}
@@ -634,13 +634,13 @@ namespace BigPrint
 									sf.Dispose();
 									break;
 								}
-								if (DhortOnly)
+								if (ShortOnly)
 								{
 									g.DrawLine(drawpen, 0, 0, len, 0);
 									break;
 								}
-								DispString = Program.FormatDistDhort(dist);
-								DhortOnly = true;
+								DispString = Program.FormatDistShort(dist);
+								ShortOnly = true;
 							}
 							g.Transform = ot;
 							ot.Dispose();
@@ -730,7 +730,7 @@ namespace BigPrint
 				Rectangle SelRect = SelectCoordToDispRect();
 				g.DrawRectangle(Pens.BlueViolet, SelRect);
 				// The first painted selection rectangle is recorded, so
-				// UpdateSelectionRectagleShown has a previous rectangle to compare against.
+				// UpdateSelectionRectangleShown has a previous rectangle to compare against.
 				if (SelectRectDrawnPix.IsEmpty)
 				{
 					SelectRectDrawnPix = SelRect;
@@ -820,7 +820,7 @@ namespace BigPrint
 			return new Rectangle(tl.X, tl.Y, br.X - tl.X, br.Y - tl.Y);
 		}
 
-		private void UpdateSelectionRectagleShown()
+		private void UpdateSelectionRectangleShown()
 		{
 			// Only the band between the old and new selection outlines is invalidated, not the
 			// whole view, so dragging a selection stays cheap.
@@ -1793,14 +1793,14 @@ namespace BigPrint
 				Cursor = Cursors.Arrow;
 			}
 
-			MouseOver.OnSlection = false;
+			MouseOver.OnSelection = false;
 			if (Loaded.SelectPoints.Active)
 			{
 				var r = SelectCoordToDispRect();
 				// The selection edges react within 3 screen pixels on either side.
 				if (! ((MousePoint.X < r.X - 3 || MousePoint.X > r.Right + 3 || MousePoint.Y < r.Y - 3 || MousePoint.Y > r.Bottom + 3)))
 				{
-					MouseOver.OnSlection = true;
+					MouseOver.OnSelection = true;
 					MouseOver.s_left = MousePoint.X <= r.X + 3;
 					MouseOver.s_right = MousePoint.X >= r.Right - 3;
 					MouseOver.s_top = MousePoint.Y <= r.Top + 3;
@@ -2019,11 +2019,11 @@ namespace BigPrint
 			{
 				case DragModes.calpoint:
 					UpdateMousePos();
-					InvalidateCrosshair(DragingCalPoint);
+					InvalidateCrosshair(DraggingCalPoint);
 					// The crosshair's old area is invalidated before it moves and its new area
 					// after, so both old and new positions repaint.
-					Loaded.CalPoint[DragingCalPoint] = MouseImagePos;
-					InvalidateCrosshair(DragingCalPoint);
+					Loaded.CalPoint[DraggingCalPoint] = MouseImagePos;
+					InvalidateCrosshair(DraggingCalPoint);
 					UpdateCalDistPx();
 					UpdateCalStatusText();
 					if (Loaded.MeasureMode)
@@ -2053,7 +2053,7 @@ namespace BigPrint
 					}
 					BoundSelection();
 					UpdateSelectionStatusBar();
-					UpdateSelectionRectagleShown();
+					UpdateSelectionRectangleShown();
 					break;
 				default:
 					UpdateMousePos();
@@ -2064,11 +2064,11 @@ namespace BigPrint
 		private void myDisplay_MouseUp(System.Object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			DragMode = DragModes.none;
-			if (DragingCalPoint == 0 && Loaded.CalPoint[1].X == - 10000)
+			if (DraggingCalPoint == 0 && Loaded.CalPoint[1].X == - 10000)
 			{
 				StatusBar_Cal.Text = "Set cal point 2";
 			}
-			if (DragingCalPoint >= 0 && Loaded.CalPoint[0].X > - 10000 && Loaded.CalPoint[1].X > - 10000)
+			if (DraggingCalPoint >= 0 && Loaded.CalPoint[0].X > - 10000 && Loaded.CalPoint[1].X > - 10000)
 			{
 				//show distnace between the crosshairs
 				UpdateCalDistPx();
@@ -2086,7 +2086,7 @@ namespace BigPrint
 					{
 
 						Loaded.CalDistValid = true;
-						if (DragingCalPoint == 1 && SetPointsMode)
+						if (DraggingCalPoint == 1 && SetPointsMode)
 						{
 							InvalidateCrosshair(-1);
 							// If the distance dialog is cancelled, the two points are kept as a
@@ -2125,7 +2125,7 @@ namespace BigPrint
 					}
 				}
 			}
-			DragingCalPoint = - 1;
+			DraggingCalPoint = - 1;
 		}
 
 		private void openToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
@@ -2278,20 +2278,20 @@ namespace BigPrint
 							UpdateMousePos();
 							Loaded.CalPoint[0] = MouseImagePos;
 							mouseinx = 0;
-							DragingCalPoint = 0;
+							DraggingCalPoint = 0;
 						}
 						else
 						{
 							Loaded.CalPoint[1] = MouseImagePos;
 							mouseinx = 1;
-							DragingCalPoint = 1;
+							DraggingCalPoint = 1;
 						}
 						DragMode = DragModes.calpoint;
 						InvalidateCrosshair(mouseinx);
 					}
 					break;
 				case MouseActions.Drag_Point:
-					DragingCalPoint = MouseOver.OnCalPoint;
+					DraggingCalPoint = MouseOver.OnCalPoint;
 					DragMode = DragModes.calpoint;
 					InvalidateCrosshair(-1);
 					break;
@@ -2377,12 +2377,12 @@ namespace BigPrint
 
 		private void printToolStripMenuItem1_Click(System.Object sender, System.EventArgs e)
 		{
-			PrintSetup.ShowWIndow();
+			PrintSetup.ShowWindow();
 		}
 
 		private void printSettingsToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
 		{
-			PrintSetup.ShowWIndow();
+			PrintSetup.ShowWindow();
 		}
 
 		private void exitToolStripMenuItem_Click(System.Object sender, System.EventArgs e)
@@ -2560,7 +2560,7 @@ namespace BigPrint
 			if (item == customToolStripMenuItem)
 			{
 				newmode = InkSaveMode.Custom;
-				inksaver.ShowWIndow();
+				inksaver.ShowWindow();
 			}
 			else
 			{
@@ -2588,7 +2588,7 @@ namespace BigPrint
 			diagnoalGridToolStripMenuItem.Checked = GridSize.ShowDiagonals;
 		}
 
-		public static void NewGirdParms()
+		public static void NewGridParms()
 		{
 			if (MainFormS != null)
 			{
@@ -2632,7 +2632,7 @@ namespace BigPrint
 			{
 				GridWindow.UpdateForm();
 			}
-			NewGirdParms();
+			NewGridParms();
 		}
 
 		private void myDisplay_Paint(System.Object sender, System.Windows.Forms.PaintEventArgs e)
@@ -2912,7 +2912,7 @@ namespace BigPrint
 						// Escape clears the selection; redrawing against the old outline erases
 						// it.
 						Loaded.SelectPoints = default(Loaded.SelPoints_t);
-						UpdateSelectionRectagleShown();
+						UpdateSelectionRectangleShown();
 						UpdateSelectionStatusBar();
 					}
 

@@ -166,7 +166,7 @@ namespace BigPrint
 		/// entries. A match brings back its stored calibration factors; otherwise both factors
 		/// reset to 1 (100%).
 		/// </summary>
-		static void CheckScalescal ()
+		static void CheckScaleCals ()
 		{
 			if (prevPageSettings != null){
 				int p;
@@ -234,7 +234,7 @@ namespace BigPrint
 				myPageSettings.PrinterName = CurrentPrintSettings.PrinterName;
 
 				myPageSize = PrintableSize (CurrentPrintSettings);
-				CheckScalescal();
+				CheckScaleCals();
 			}
 
 			// Put some limits on
@@ -490,7 +490,7 @@ namespace BigPrint
 
 
 		// Opens the window 
-		public static void ShowWIndow ()
+		public static void ShowWindow ()
 		{
 			// Only one window exists at a time; FormClosed clears Window so the next call creates
 			// a new one.
@@ -643,8 +643,8 @@ namespace BigPrint
 					// The box is that of the visible clip; Mono reports none, and its clip bounds stand in.
 					RectangleF clip = g.VisibleClipBounds.IsEmpty ? g.ClipBounds : g.VisibleClipBounds;
 					float buffsize = (float)Math.Sqrt (Math.Pow (clip.Width, 2) + Math.Pow (clip.Height, 2)) * 0.7f;
-					Rectangle stamperize = new Rectangle (0, 0, (int)(buffsize), (int)(buffsize) / 2);
-					Font StampFont = new Font ("Microsoft Sans Serif", (float)(stamperize.Height) * .3f,FontStyle.Bold);
+					Rectangle StampBox = new Rectangle (0, 0, (int)(buffsize), (int)(buffsize) / 2);
+					Font StampFont = new Font ("Microsoft Sans Serif", (float)(StampBox.Height) * .3f,FontStyle.Bold);
 
 					// Make the center of the printed area zero for rotation.
 					g.TranslateTransform (clip.X + clip.Width * 0.5f, clip.Y + clip.Height * 0.5f);
@@ -653,9 +653,9 @@ namespace BigPrint
 					g.RotateTransform ((float)(180.0 / Math.PI * Math.Atan2 (clip.Height, clip.Width)));
 
 					// Center the stamp at this point and draw it
-					g.TranslateTransform (-0.5f * stamperize.Width, -0.5f * stamperize.Height);
-					g.FillRectangle (Brushes.LightBlue, stamperize);
-					g.DrawRectangle (Pens.Black, stamperize);
+					g.TranslateTransform (-0.5f * StampBox.Width, -0.5f * StampBox.Height);
+					g.FillRectangle (Brushes.LightBlue, StampBox);
+					g.DrawRectangle (Pens.Black, StampBox);
 					g.DrawString ("Eval\n       copy", StampFont, Brushes.Red, 0, 0);
 					StampFont.Dispose ();
 				}

@@ -21,7 +21,7 @@ namespace BigPrint
     /// replaced only by a strictly higher neighbour. Three row buffers rotate so each source row is
     /// summed once.
     /// </summary>
-    unsafe static void EdgeDetectPreprcoess(BitmapData DstBmp)
+    unsafe static void EdgeDetectPreprocess(BitmapData DstBmp)
     {
       Int32[] Asum = new Int32[SrcWidth + 1];
       Int32[] Bsum = new Int32[SrcWidth + 1];
@@ -223,7 +223,7 @@ namespace BigPrint
       BitmapData DetectBmpData = DetectBmp.LockBits(work, ImageLockMode.WriteOnly, PixelFormat.Format32bppRgb);
 
       // Generate the image containing the "brightest" neighbour pixels
-      EdgeDetectPreprcoess(DetectBmpData);
+      EdgeDetectPreprocess(DetectBmpData);
 
       // Generate the edge map
       EdgeDetect(DetectBmpData);

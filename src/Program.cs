@@ -92,7 +92,7 @@ static class Program
   /// Shorter form of FormatDist with one less decimal place, for example 30.48 cm shows as
   /// "12.00\"".
   /// </summary>
-  public static string FormatDistDhort(double DistanceCm)
+  public static string FormatDistShort(double DistanceCm)
     {
     string output;
     switch (UserUnitsCurrent)

@@ -164,7 +164,7 @@ namespace BigPrint
         }
 
         /* Displays the inksaver control window */
-        public static void ShowWIndow() {
+        public static void ShowWindow() {
             // Only one window ever exists. A second call brings the open one to the front instead
             // of creating a new one.
             if (Window == null) {

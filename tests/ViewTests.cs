@@ -72,7 +72,7 @@ namespace BigPrint.Tests
       {
         Program.UserUnitsCurrent = e.Unit;
         Assert.Equal(e.Long, Program.FormatDist(30.48));
-        Assert.Equal(e.Short, Program.FormatDistDhort(30.48));
+        Assert.Equal(e.Short, Program.FormatDistShort(30.48));
       }
       Program.UserUnitsCurrent = UnitType.Cm;
     }
@@ -93,7 +93,7 @@ namespace BigPrint.Tests
     {
       Loaded.CalPoint[0] = a;
       Loaded.CalPoint[1] = b;
-      Window.Set(w.Form, "DragingCalPoint", 1);
+      Window.Set(w.Form, "DraggingCalPoint", 1);
     }
 
     [Fact]
@@ -117,7 +117,7 @@ namespace BigPrint.Tests
         Assert.Equal(new PointF(10, 10), Loaded.CalPoint[0]);
         // The accepted distance came back with its points, so a drag rescales from it.
         Loaded.CalPoint[1] = new PointF(210, 10);
-        Window.Set(w.Form, "DragingCalPoint", 1);
+        Window.Set(w.Form, "DraggingCalPoint", 1);
         Window.Call(w.Form, "myDisplay_MouseUp", null, null);
         Assert.Equal(10.0 / 200, Loaded.CalCmPerPix, 9);
         Assert.Equal(10.0, Loaded.CalDistCm, 9);
