@@ -513,8 +513,8 @@ namespace BigPrint
 				int j;
 				for (j = 0; j < 2; j++)
 				{
-					// An X of -10000 or below marks a point as unset.
-					if (Loaded.CalPoint[j].X > - 10000)
+					// An X of Invalid_cal or below marks a point as unset.
+					if (Loaded.CalPoint[j].X > Loaded.Invalid_cal)
 					{
 						PointF p = new PointF((float)(Loaded.CalPoint[j].X * ScaleX), (float)(Loaded.CalPoint[j].Y * ScaleY));
 						Pen CrosshairPen;
@@ -532,7 +532,7 @@ namespace BigPrint
 						g.DrawLine(CrosshairPen, p.X, p.Y - CrosshairSize, p.X, p.Y + CrosshairSize);
 					}
 				}
-				if (Loaded.CalPoint[0].X > - 10000 && Loaded.CalPoint[1].X > - 10000)
+				if (Loaded.CalPoint[0].X > Loaded.Invalid_cal && Loaded.CalPoint[1].X > Loaded.Invalid_cal)
 				{
 					if (ShowDist)
 					{
@@ -1025,7 +1025,7 @@ namespace BigPrint
 				}
 				else
 				{
-					Loaded.CalPoint[0].X = Loaded.CalPoint[1].X = - 10000;
+					Loaded.CalPoint[0].X = Loaded.CalPoint[1].X = Loaded.Invalid_cal;
 				}
 				return false;
 			}
@@ -1628,11 +1628,11 @@ namespace BigPrint
 			// The 1x1 start bitmap the window's constructor sets; a project file's restore reads it.
 			Loaded.Processed = new Bitmap(1, 1);
 			Loaded.LoadImageDo(Args[1], null);
-			// The calibration points are reset to unset, because the display code treats -10000 as
-			// unset.
+			// The calibration points are reset to unset, because the display code treats Invalid_cal
+			// as unset.
 			Loaded.CalPoint = new PointF[2];
-			Loaded.CalPoint[0].X = - 10000;
-			Loaded.CalPoint[1].X = - 10000;
+			Loaded.CalPoint[0].X = Loaded.Invalid_cal;
+			Loaded.CalPoint[1].X = Loaded.Invalid_cal;
 			int i;
 			for (i = 2; i < Args.Length - 1; i++)
 			{
@@ -1885,7 +1885,7 @@ namespace BigPrint
 			{
 				// Crosshairs react within 5 screen pixels and take priority over the selection
 				// edges.
-				if (Loaded.CalPoint[i].X != - 10000)
+				if (Loaded.CalPoint[i].X != Loaded.Invalid_cal)
 				{
 
 					x = (int)(Loaded.CalPoint[i].X * DisplayScale + XDisplayOffset);
@@ -1903,7 +1903,7 @@ namespace BigPrint
 			// point 1.
 			if (SetPointsMode)
 			{
-				if (Loaded.CalPoint[0].X == - 10000)
+				if (Loaded.CalPoint[0].X == Loaded.Invalid_cal)
 				{
 					NewAction = MouseActions.Set_p1;
 				}
@@ -1943,7 +1943,7 @@ namespace BigPrint
 
 		private void UpdateCalDistPx()
 		{
-			if (Loaded.CalPoint[0].X > - 10000 && Loaded.CalPoint[1].X > - 10000)
+			if (Loaded.CalPoint[0].X > Loaded.Invalid_cal && Loaded.CalPoint[1].X > Loaded.Invalid_cal)
 			{
 				Loaded.CalDistPx = Math.Sqrt(Math.Pow(Loaded.CalPoint[0].X - Loaded.CalPoint[1].X, 2) + Math.Pow(Loaded.CalPoint[0].Y - Loaded.CalPoint[1].Y, 2));
 			}
@@ -1964,7 +1964,7 @@ namespace BigPrint
 
 		private void UpdateSelectionStatusBar()
 		{
-			if (Loaded.MeasureMode && Loaded.CalPoint[0].X != - 10000 && Loaded.CalPoint[1].X != - 10000)
+			if (Loaded.MeasureMode && Loaded.CalPoint[0].X != Loaded.Invalid_cal && Loaded.CalPoint[1].X != Loaded.Invalid_cal)
 			{
 				double dist_px;
 				double dist_real;
@@ -1999,7 +1999,7 @@ namespace BigPrint
 					Loaded.CalDistCm = Calibrate.CalDistEntered;
 					Loaded.Calstate = Loaded.CalState.Calibrated_dist;
 				}
-				else if (Loaded.CalPoint[0].X > - 10000)
+				else if (Loaded.CalPoint[0].X > Loaded.Invalid_cal)
 				{
 					Loaded.CalDistCm = Loaded.CalDistPx * Loaded.CalCmPerPix;
 				}
@@ -2064,11 +2064,11 @@ namespace BigPrint
 		private void myDisplay_MouseUp(System.Object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			DragMode = DragModes.none;
-			if (DraggingCalPoint == 0 && Loaded.CalPoint[1].X == - 10000)
+			if (DraggingCalPoint == 0 && Loaded.CalPoint[1].X == Loaded.Invalid_cal)
 			{
 				StatusBar_Cal.Text = "Set cal point 2";
 			}
-			if (DraggingCalPoint >= 0 && Loaded.CalPoint[0].X > - 10000 && Loaded.CalPoint[1].X > - 10000)
+			if (DraggingCalPoint >= 0 && Loaded.CalPoint[0].X > Loaded.Invalid_cal && Loaded.CalPoint[1].X > Loaded.Invalid_cal)
 			{
 				//show distnace between the crosshairs
 				UpdateCalDistPx();
@@ -2194,10 +2194,10 @@ namespace BigPrint
 			int i;
 			for (i = 0; i < 2; i++)
 			{
-				if (Loaded.CalPoint[i].X > - 10000)
+				if (Loaded.CalPoint[i].X > Loaded.Invalid_cal)
 				{
 					InvalidateCrosshair(-1);
-					Loaded.CalPoint[i].X = Loaded.CalPoint[i].Y = - 10000;
+					Loaded.CalPoint[i].X = Loaded.CalPoint[i].Y = Loaded.Invalid_cal;
 				}
 			}
 			SetPointsMode = true;
@@ -2248,7 +2248,7 @@ namespace BigPrint
 					PrintSetup.CalcPagesAcross();
 					if (SetPointsMode)
 					{
-						Loaded.CalPoint[0].X = Loaded.CalPoint[1].X = - 10000;
+						Loaded.CalPoint[0].X = Loaded.CalPoint[1].X = Loaded.Invalid_cal;
 						SetPointsMode = false;
 						if (Loaded.MeasureMode)
 						{
@@ -2272,7 +2272,7 @@ namespace BigPrint
 					if (MouseImagePos.X >= 0 && MouseImagePos.X < Loaded.Processed.Width && MouseImagePos.Y >= 0 && MouseImagePos.Y < Loaded.Processed.Height)
 					{
 						int mouseinx;
-						if (Loaded.CalPoint[0].X <= - 10000)
+						if (Loaded.CalPoint[0].X <= Loaded.Invalid_cal)
 						{
 							//Point1
 							UpdateMousePos();
@@ -2413,7 +2413,7 @@ namespace BigPrint
 			selectToolStripMenuItem.Checked = SelectMode;
 			if (SetPointsMode)
 			{
-				Loaded.CalPoint[0].X = Loaded.CalPoint[1].X = - 10000;
+				Loaded.CalPoint[0].X = Loaded.CalPoint[1].X = Loaded.Invalid_cal;
 				SetPointsMode = false;
 				if (Loaded.MeasureMode)
 				{
@@ -2792,7 +2792,7 @@ namespace BigPrint
 			}
 			SelectMode = false;
 			selectToolStripMenuItem.Checked = false;
-			Loaded.CalPoint[0].X = Loaded.CalPoint[1].X = - 10000;
+			Loaded.CalPoint[0].X = Loaded.CalPoint[1].X = Loaded.Invalid_cal;
 			MainFormS.myDispArea.Refresh();
 			measureToolStripMenuItem.Checked = Loaded.MeasureMode;
 
