@@ -266,11 +266,11 @@ namespace BigPrint
             decimal Spacing = (decimal)(MainForm.GridSize.SpacingCm / UUSize);
             if (Spacing > 100)
             {
-                Spacing = (decimal)(100);
+                Spacing = 100;
             }
-            if (Spacing < (decimal).05)
+            if (Spacing < .05M)
             {
-                Spacing = (decimal).05;
+                Spacing = .05M;
             }
             GridSize.Value = Spacing;
             ShowGridHV.Checked = MainForm.GridSize.ShowGrid;

@@ -390,7 +390,6 @@ namespace BigPrint
                 MessageBox.Show("Saving BigPrint files only availeble in full version", "BigPrint");
             }
             SaveFileDialog MyDialog = new SaveFileDialog();
-            EncoderParameters MyParameters;
             MyDialog.CheckPathExists = true;
             MyDialog.AddExtension = true;
             MyDialog.Filter = "Bigprint file|*.bpf";
@@ -415,7 +414,6 @@ namespace BigPrint
             }
             String Path_String = MyDialog.FileName;
 
-            MyParameters = new EncoderParameters();
             return (SaveAsBigPrintFormat(Path_String));
 
         }
@@ -423,7 +421,6 @@ namespace BigPrint
         public static bool SaveAsDo()
         {
             SaveFileDialog MyDialog = new SaveFileDialog();
-            EncoderParameters MyParameters;
             MyDialog.CheckPathExists = true;
             MyDialog.AddExtension = true;
             MyDialog.Filter = "PNG|*.png|JPeg Image (70%)|*.jpg|JPeg Image (80%)|*.jpg|JPeg Image (90%)|*.jpg|Bitmap Image|*.bmp";
@@ -459,7 +456,6 @@ namespace BigPrint
             }
             String Path_String = MyDialog.FileName;
 
-            MyParameters = new EncoderParameters();
             string format = "image/png";
             int quality = 100;
             switch (MyDialog.FilterIndex)
@@ -513,8 +509,8 @@ namespace BigPrint
             OutGraphic.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
             MainForm.DrawDisplay(
                 OutGraphic,
-                (double)1,
-                (double)1, false, true, false);
+                1,
+                1, false, true, false);
             float Resolution = (float)(2.54 / CalCmPerPix);
             OutGraphic.Dispose();
             OutBitmap.SetResolution(Resolution, Resolution);

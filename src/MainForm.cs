@@ -253,7 +253,7 @@ namespace BigPrint
 			int[] yseq = new int[] {0, 1, 2, 2, -1, -2, -2};
 
 			int i;
-			for (i = 0; i < xseq.GetUpperBound(0) + 1; i++)
+			for (i = 0; i < xseq.Length; i++)
 			{
 				x = xo + xseq[i];
 				y = yo + yseq[i];
@@ -936,10 +936,10 @@ namespace BigPrint
 			// When the pages are narrower than the view, or in fit mode, the scrollbar is turned
 			// off and a negative scroll centres the pages. Example: view 602, pages 400 gives
 			// ScrolledX = -101.
-			if (printwidth_pix < (int)(myDispArea.Width - 2) || Zoom == ZoomMode.ToFit)
+			if (printwidth_pix < myDispArea.Width - 2 || Zoom == ZoomMode.ToFit)
 			{
 				hScrollBar.Enabled = false;
-				ScrolledX = -((int)(myDispArea.Width - 2) - printwidth_pix) / 2;
+				ScrolledX = -(myDispArea.Width - 2 - printwidth_pix) / 2;
 			}
 			else
 			{
@@ -949,14 +949,14 @@ namespace BigPrint
 				hScrollBar.LargeChange = myDispArea.Width - 2;
 				// The scroll is clamped so the view never runs past the far edge of the pages
 				// before the scrollbar value is set.
-				Bind(ref ScrolledX, printwidth_pix - ((int)(myDispArea.Width - 2)));
+				Bind(ref ScrolledX, printwidth_pix - (myDispArea.Width - 2));
 				hScrollBar.Value = ScrolledX;
 			}
 
-			if (printheight_pix < (int)(myDispArea.Height - 2) || Zoom == ZoomMode.ToFit)
+			if (printheight_pix < myDispArea.Height - 2 || Zoom == ZoomMode.ToFit)
 			{
 				vScrollBar.Enabled = false;
-				ScrolledY = -((int)(myDispArea.Height - 2) - printheight_pix) / 2;
+				ScrolledY = -(myDispArea.Height - 2 - printheight_pix) / 2;
 			}
 			else
 			{
@@ -964,7 +964,7 @@ namespace BigPrint
 				vScrollBar.Minimum = 0;
 				vScrollBar.Maximum = printheight_pix;
 				vScrollBar.LargeChange = myDispArea.Height - 2;
-				Bind(ref ScrolledY, printheight_pix - ((int)(myDispArea.Height - 2)));
+				Bind(ref ScrolledY, printheight_pix - (myDispArea.Height - 2));
 				vScrollBar.Value = ScrolledY;
 			}
 
@@ -2271,23 +2271,20 @@ namespace BigPrint
 				case MouseActions.Set_p2:
 					if (MouseImagePos.X >= 0 && MouseImagePos.X < Loaded.Processed.Width && MouseImagePos.Y >= 0 && MouseImagePos.Y < Loaded.Processed.Height)
 					{
-						int mouseinx;
 						if (Loaded.CalPoint[0].X <= Loaded.Invalid_cal)
 						{
 							//Point1
 							UpdateMousePos();
 							Loaded.CalPoint[0] = MouseImagePos;
-							mouseinx = 0;
 							DraggingCalPoint = 0;
 						}
 						else
 						{
 							Loaded.CalPoint[1] = MouseImagePos;
-							mouseinx = 1;
 							DraggingCalPoint = 1;
 						}
 						DragMode = DragModes.calpoint;
-						InvalidateCrosshair(mouseinx);
+						InvalidateCrosshair(DraggingCalPoint);
 					}
 					break;
 				case MouseActions.Drag_Point:
@@ -2741,7 +2738,7 @@ namespace BigPrint
 				// Monitor size is taken as the diagonal, so cm per pixel is the diagonal length
 				// over the diagonal pixel count. Example: 24" at 1920x1080 is 60.96 cm over 2203
 				// px, about 0.0277.
-				DisplayPix = Math.Sqrt(Math.Pow(Rect.Width, 2) + Math.Pow(Screen.PrimaryScreen.Bounds.Height, 2));
+				DisplayPix = Math.Sqrt(Math.Pow(Rect.Width, 2) + Math.Pow(Rect.Height, 2));
 				MonitorCmPerPix = Program.UnitSize(MonitorSize.UnitsEntered) * MonitorSize.ValueEntered / DisplayPix;
 
 				string ustr = "cm";

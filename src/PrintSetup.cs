@@ -644,7 +644,7 @@ namespace BigPrint
 					RectangleF clip = g.VisibleClipBounds.IsEmpty ? g.ClipBounds : g.VisibleClipBounds;
 					float buffsize = (float)Math.Sqrt (Math.Pow (clip.Width, 2) + Math.Pow (clip.Height, 2)) * 0.7f;
 					Rectangle StampBox = new Rectangle (0, 0, (int)(buffsize), (int)(buffsize) / 2);
-					Font StampFont = new Font ("Microsoft Sans Serif", (float)(StampBox.Height) * .3f,FontStyle.Bold);
+					Font StampFont = new Font ("Microsoft Sans Serif", StampBox.Height * .3f,FontStyle.Bold);
 
 					// Make the center of the printed area zero for rotation.
 					g.TranslateTransform (clip.X + clip.Width * 0.5f, clip.Y + clip.Height * 0.5f);

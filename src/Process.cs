@@ -17,7 +17,7 @@ namespace BigPrint
 
     /// <summary>
     /// Writes to DstBmp, for each pixel, the pixel among its eight neighbours whose weighted level
-    /// (green * 3 + blue byte) is highest. The pixel itself is only the starting value and is
+    /// (green * 3 + red byte) is highest. The pixel itself is only the starting value and is
     /// replaced only by a strictly higher neighbour. Three row buffers rotate so each source row is
     /// summed once.
     /// </summary>
@@ -26,7 +26,6 @@ namespace BigPrint
       Int32[] Asum = new Int32[SrcWidth + 1];
       Int32[] Bsum = new Int32[SrcWidth + 1];
       Int32[] Csum = new Int32[SrcWidth + 1];
-      int r, g, b;
 
       // Starting at -1 primes the buffers with row 0 before the first output row. On the last row
       // the "next line" buffer is filled with zeros.
@@ -48,10 +47,7 @@ namespace BigPrint
           if (y < SrcHeight - 1)
           {
             int a = x * 4;
-            r = p[a];
-            g = p[a + 1];
-            b = p[a + 2];
-            Csum[x] = g * 3 + b;
+            Csum[x] = p[a + 1] * 3 + p[a + 2];
           }
           else
           {
@@ -117,12 +113,9 @@ namespace BigPrint
 
             // The bytes are in GDI+ memory order (blue, green, red) and are copied to the same
             // positions.
-            r = srcN[a];
-            g = srcN[a + 1];
-            b = srcN[a + 2];
-            dst[a] = (byte)r;
-            dst[a + 1] = (byte)g;
-            dst[a + 2] = (byte)b;
+            dst[a] = srcN[a];
+            dst[a + 1] = srcN[a + 1];
+            dst[a + 2] = srcN[a + 2];
           }
         }
 
@@ -179,7 +172,6 @@ namespace BigPrint
     /// </summary>
     unsafe static void PunchThruLines(BitmapData SrcImageBits, BitmapData BrightestNeighbours)
     {
-      Int32 k;
       Int32 NeighbourPix, OriginalPix;
       Int32 Threshold = inksaver.InkSaverCurrent.EdgeThreshold * 4;
 
@@ -193,10 +185,8 @@ namespace BigPrint
           Int32 p = x * 4;
 
           // Calculate Y values of the original and the modified pixel
-          k = BrightBits[p + 2] + (BrightBits[p + 1] * 3);
-          OriginalPix = k;
-          k = NeighbourBits[p + 2] + (NeighbourBits[p + 1] * 3);
-          NeighbourPix = k;
+          OriginalPix = BrightBits[p + 2] + (BrightBits[p + 1] * 3);
+          NeighbourPix = NeighbourBits[p + 2] + (NeighbourBits[p + 1] * 3);
           if (NeighbourPix - OriginalPix > Threshold)
           {
             // Punch this hole
@@ -446,8 +436,7 @@ namespace BigPrint
       SumG /= Area;
       SumB /= Area;
 
-      Color ret = Color.FromArgb((int)Math.Sqrt(SumR), (int)Math.Sqrt(SumG), (int)Math.Sqrt(SumB));
-      return ret;
+      return Color.FromArgb((int)Math.Sqrt(SumR), (int)Math.Sqrt(SumG), (int)Math.Sqrt(SumB));
     }
 
 

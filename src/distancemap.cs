@@ -32,7 +32,6 @@ namespace BigPrint
       }
 
       Int32[] Horz = new Int32[MapWidth];
-      Int32[] Horz2 = new Int32[MapWidth];
 
       // Two passes, top-down (i = 1) then bottom-up (i = -1). Each cell keeps the smaller result,
       // so edges both above and below are seen.
@@ -51,7 +50,7 @@ namespace BigPrint
         }
         for (int x = 0; x < MapWidth; x++)
         {
-          Horz[x] = Horz2[x] = 10000;
+          Horz[x] = 10000;
         }
         for (;;)
         {
